@@ -1,0 +1,453 @@
+using UnityEngine;
+using static CharaData;
+
+// 弟の振る舞い
+public class Otouto : MonoBehaviour
+{
+    // ガキの移動状態管理
+    CharaData.MOVE_STATE moveState;
+
+    // ガキの移動量
+    Vector3 moveDirec = Vector3.zero;
+
+    // ガキの瞬間的な移動量
+    Vector3 movePower = Vector3.zero;
+
+    //　ガキの瞬間的な移動量（初期値）
+    Vector3 startPower = Vector3.zero;
+
+    // ガキの移動先地点
+    Vector3 movePoint = Vector3.zero;
+
+    // ガキの移動速度
+    float moveSpeed;
+
+    // ガキの床の場所
+    float floorPositionY;
+
+    // ガキのポジション
+    Vector3 newPosition = Vector3.zero;    // NewPosition
+
+    // ガキの時間
+    float swingTime;
+
+    // コインオブジェクト
+    public GameObject coinObj;
+
+    // キャラデータ参照
+    CharaData charaDataScript;
+
+    // 自分のID
+    int myId;
+
+    // ガキの出現方向
+    bool isLeft;
+
+    // ガキ共通処理参照
+    GakiCommon gakiCommonScript;
+
+    // 枯れ状態かどうか
+    bool isKare;
+
+    // 経過時間管理参照
+    ExecManager execManagerScript;
+
+    // キャラ生成管理参照
+    CharaCreateManager charaCreateManagerScript;
+
+    // 出現する画面側を設定
+    public void SetScreenPoint(bool setState)
+    {
+        isLeft = setState;
+    }
+
+    // 回転管理
+    float rotationCount;
+
+    bool createIsDown = true;
+
+    // ロード中かどうか
+    bool isLoad;
+
+    // ロードIDを設定
+    public void SetIsLoad()
+    {
+        isLoad = true;
+    }
+
+    // 初期化処理
+    void Start()
+    {
+        gameManagerScript = GameObject.Find("GameManager").GetComponent<GameManager>();
+
+        charaDataScript = GameObject.Find("CharaData").GetComponent<CharaData>();
+
+        execManagerScript = GameObject.Find("ExecManager").GetComponent<ExecManager>();
+
+        charaCreateManagerScript = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>();
+
+        if (!isLoad)
+        {
+            movePoint = charaDataScript.GetCreatePoint(isLeft) + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
+            if (isLeft)
+            {
+                floorPositionY = 110.0f;
+            }
+            else
+            {
+                floorPositionY = 110.0f;
+            }
+
+            SwitchTextureAccordingToMoveDirection(Random.Range(-1.0f, 1.0f));
+        }
+    }
+
+    // idに応じた初期化
+    public void SetInit(int setId)
+    {
+        gakiCommonScript = GetComponent<GakiCommon>();
+        myId = setId;
+        GetComponent<SpriteRenderer>().sprite = GameObject.Find("ZukanManager").GetComponent<ZukanManager>().GetSprite(setId);
+
+        Vector3 initPos = Vector3.zero;
+        if (!isLoad)
+        {
+            if (!isLeft)
+            {
+                initPos = new Vector3(Random.Range(380.0f, 610.0f), 350.0f, 0.0f);
+            }
+            else
+            {
+                initPos = new Vector3(Random.Range(-120.0f, 90.0f), 330.0f, 0.0f);
+            }
+            transform.rotation = Quaternion.Euler(0.0f, 0.0f, 180.0f);
+        }
+else
+        {
+            if (!isLeft)
+            {
+                initPos = new Vector3(Random.Range(365.0f, 675.0f), Random.Range(-30.0f, 60.0f), 0.0f);
+            }
+            else
+            {
+                initPos = new Vector3(Random.Range(-85.0f, 85.0f), Random.Range(-123.0f, 59.0f), 0.0f);
+            }
+            moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+        }
+        transform.position = initPos;
+    }
+
+    // 更新処理
+    void Update()
+    {
+        // NewPosition更新
+        newPosition = transform.position;
+
+        // ガキが何もされていない時の動き更新
+        if (!isKare)
+        {
+            UpdateNormalMove();
+
+            newPosition += movePower * Time.deltaTime;
+            transform.position = newPosition;
+
+            swingTime += Time.deltaTime;
+        }
+        else if (moveState != CharaData.MOVE_STATE.GO_OUT)
+        {
+            gakiCommonScript.SetKareMoveUpdate();
+        }
+
+        // ガキがタップされた時の動き更新
+        if (moveState == CharaData.MOVE_STATE.GO_OUT)
+        {
+            movePower.y -= 2000.0f * Time.deltaTime;
+
+            if (movePower.x < 0.0f)
+            {
+                transform.rotation = Quaternion.Euler(0.0f, 0.0f, rotationCount);
+                rotationCount += 450.0f * Time.deltaTime;
+            }
+            else
+            {
+                transform.rotation = Quaternion.Euler(0.0f, 0.0f, rotationCount);
+                rotationCount -= 450.0f * Time.deltaTime;
+            }
+
+            newPosition += movePower * Time.deltaTime;
+
+            transform.position = newPosition;
+            swingTime += Time.deltaTime;
+
+            if (newPosition.y > CharaData.deadPointMax.y || newPosition.y < CharaData.deadPointMin.y || newPosition.x < CharaData.deadPointMin.x || newPosition.x > CharaData.deadPointMax.x)
+            {
+                Destroy(gameObject);
+            }
+        }
+        else if (!isKare && execManagerScript.GetElapseSecFromEnd() >= 50400.0)
+        {
+            movePower = Vector3.zero;
+            transform.rotation = Quaternion.identity;
+            isKare = true;
+            gakiCommonScript.InitKareMove();
+            GetComponent<SpriteRenderer>().sprite = charaCreateManagerScript.GetKareSprite(myId);
+        }
+    }
+
+    // 通常時に動いてる時のガキの動き管理
+    void UpdateNormalMove()
+    {
+        switch (moveState)
+        {
+            case CharaData.MOVE_STATE.CREATE:
+
+                if (!GetComponent<SetCharaScale>().enabled)
+                {
+                    GetComponent<SetCharaScale>().SetScale(floorPositionY);
+                    GetComponent<SetCharaScale>().enabled = false;
+                }
+
+                if (createIsDown)
+                {
+                    transform.rotation = Quaternion.Euler(0.0f, 0.0f, 180.0f + Mathf.Sin(30.0f * swingTime) * 20.0f);
+                    newPosition.y -= 30.0f * Time.deltaTime;
+                    if (newPosition.y < 265.0f)
+                    {
+                        createIsDown = false;
+                    }
+                }
+                else
+                {
+                    if (newPosition.y > 330.0f)
+                    {
+                        transform.rotation = Quaternion.identity;
+                        moveState = CharaData.MOVE_STATE.CREATE_ACTION;
+                        swingTime = 0.0f;
+                        moveSpeed = 0.6f;
+                    }
+                    else
+                    {
+                        transform.rotation = Quaternion.Euler(0.0f, 0.0f, 180.0f + Mathf.Sin(35.0f * swingTime) * 25.0f);
+                        newPosition.y += 65.0f * Time.deltaTime;
+                    }
+                }
+                break;
+
+            case CharaData.MOVE_STATE.CREATE_ACTION:
+                if (swingTime > 2.1f)
+                {
+                    if (!createIsDown)
+                    {
+                        transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0.0f + Mathf.Sin(40.0f * swingTime) * 15.0f);
+                        newPosition.y += 15.0f * Time.deltaTime;
+                        if (newPosition.y > 300.0f)
+                        {
+                            createIsDown = true;
+                        }
+                    }
+                    else
+                    {
+                        Quaternion rotation = transform.rotation;
+                        rotation.z *= 0.9f;
+                        transform.rotation = rotation;
+                        movePower.y -= 800.0f * Time.deltaTime;
+                        if (newPosition.y < floorPositionY)
+                        {
+                            newPosition.y = floorPositionY;
+                            movePower.x = Random.Range(50.0f, 80.0f);
+                            if (Random.Range(0.0f, 100.0f) < 50.0f)
+                            {
+                                movePower.x *= -1.0f;
+                            }
+                            movePower.y = Random.Range(200.0f, 250.0f);
+                            if (startPower.y < 0.0f)
+                            {
+                                movePower = Vector3.zero;
+                                moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+                            }
+                            startPower.y = -1.0f;
+                        }
+                    }
+                }
+                else
+                {
+                    transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0.0f + Mathf.Sin(30.0f * swingTime) * 20.0f);
+                    newPosition.y -= moveSpeed * Time.deltaTime;
+                    moveSpeed *= 1.07f;
+                    if (newPosition.y < 275.0f)
+                    {
+                        moveSpeed = 0.0f;
+                    }
+                    rotationCount = 0.0f + Mathf.Sin(2.0f * swingTime) * 40.0f;
+                }
+                break;
+
+            case CharaData.MOVE_STATE.SET_MOVE_POINT:
+
+                if (Random.Range(0.0f, 100.0f) < 10.0f)
+                {
+                    movePoint = charaDataScript.GetMovePoint(isLeft) + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
+                    moveSpeed = Random.Range(300.0f, 330.0f);
+                    moveState = CharaData.MOVE_STATE.MOVE;
+                    SwitchTextureAccordingToMoveDirection(movePoint.x - newPosition.x);
+                }
+                break;
+            case CharaData.MOVE_STATE.MOVE:
+                moveDirec = movePoint - newPosition;
+                moveDirec.Normalize();
+
+                newPosition += moveDirec * moveSpeed * Time.deltaTime;
+                transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(25.0f * swingTime) * 15.0f);
+
+                if (Vector3.Distance(newPosition, movePoint) < 5.0f)
+                {
+                    moveState = CharaData.MOVE_STATE.ACTION_A;
+                    startPower.y = 0.0f;
+                    transform.rotation = Quaternion.identity;
+                    
+                    movePower.y = Random.Range(180.0f, 250.0f);
+                    if (transform.position.x > 0.0f)
+                    {
+                        movePower.x *= -1.0f;
+                    }
+
+                    floorPositionY = transform.position.y;
+                }
+                break;
+
+            case CharaData.MOVE_STATE.ACTION_A:
+                transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(25.0f * swingTime) * 15.0f);
+                GetComponent<SetCharaScale>().enabled = false;
+                movePower.y -= 1000.0f * Time.deltaTime;
+                if (newPosition.y < floorPositionY)
+                {
+                    newPosition.y = floorPositionY;
+                    movePower.y = Random.Range(180.0f, 250.0f);
+                    if (startPower.y < 0.0f)
+                    {
+                        movePower = Vector3.zero;
+                        moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+                        transform.rotation = Quaternion.identity;
+                        GetComponent<SetCharaScale>().enabled = true;
+                    }
+                    startPower.y = -1.0f;
+                }
+                break;
+        }
+    }
+    // ゲームマネージャー参照
+    GameManager gameManagerScript;
+
+
+    private void OnMouseOver()
+    {
+        if (gameManagerScript.GetGameState() == GameState.Stay)
+        {
+            return;
+        }
+
+        if (Input.GetMouseButton(0) && moveState != CharaData.MOVE_STATE.GO_OUT)
+        {
+            if (!isKare)
+            {
+                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.GAKI_TAP);
+            }
+            else
+            {
+                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.GAKI_BAD);
+            }
+
+            // 図鑑に未登録なら登録して通知
+            ZukanManager zukanManagerScript = GameObject.Find("ZukanManager").GetComponent<ZukanManager>();
+            if (!zukanManagerScript.IsGet(myId))
+            {
+                zukanManagerScript.SetIsGet(myId);
+                ZukanDetailManager zukanDetailManagerScript = GameObject.Find("ZukanDetailManager").GetComponent<ZukanDetailManager>();
+                zukanDetailManagerScript.CreateNoticeObj(false);
+                zukanDetailManagerScript.SetIsCreateNewMark(myId);
+            }
+
+            charaCreateManagerScript.AddTapNum(myId);
+            GameObject.Find("GoodsCreateManager").GetComponent<GoodsCreateManager>().CreateJudge(transform.position);
+
+            moveState = CharaData.MOVE_STATE.GO_OUT;
+
+            if (isKare)
+            {
+                GameObject setKareCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
+                setKareCoin.GetComponent<Coin>().SetKareCoin();
+            }
+            else
+            {
+                for (int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(myId); i++)
+                {
+                    Instantiate(coinObj, transform.position, Quaternion.identity);
+                }
+            }
+
+            // 初期値設定
+            movePower.x = Random.Range(100.0f, 300.0f);
+            if (Random.Range(0.0f, 100.0f) < 50.0f)
+            {
+                movePower.x *= -1.0f;
+            }
+            movePower.y = Random.Range(600.0f, 800.0f);
+
+            transform.rotation = Quaternion.identity;
+            gakiCommonScript.TapCommon(isLeft);
+            GetComponent<SetCharaScale>().enabled = true;
+            SwitchTextureAccordingToMoveDirection(movePower.x);
+            rotationCount = 0.0f;
+        }
+    }
+
+    // 進行方向に応じて画像を反転させる処理
+    void SwitchTextureAccordingToMoveDirection(float DirecX)
+    {
+        if (DirecX < 0.0f)
+        {
+            GetComponent<SetCharaScale>().SetTextureDirec(1.0f);
+        }
+        else
+        {
+            GetComponent<SetCharaScale>().SetTextureDirec(-1.0f);
+        }
+    }
+
+    //  セーブ処理
+    public void Save(int saveIndex)
+    {
+        if (isLeft)
+        {
+            PlayerPrefs.SetInt("isLeft" + saveIndex.ToString(), 1);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("isLeft" + saveIndex.ToString(), 0);
+        }
+
+        if (isKare)
+        {
+            PlayerPrefs.SetInt("isKare" + saveIndex.ToString(), 1);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("isKare" + saveIndex.ToString(), 0);
+        }
+
+        PlayerPrefs.SetInt("myId" + saveIndex.ToString(), myId);
+    }
+
+    // ロード終わり
+    public void OnIsKare()
+    {
+        if (gakiCommonScript == null)
+        {
+            gakiCommonScript = GetComponent<GakiCommon>();
+        }
+
+        isKare = true;
+        gakiCommonScript.InitKareMove();
+        GetComponent<SpriteRenderer>().sprite = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>().GetKareSprite(myId);
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class dontdest : MonoBehaviour {
+
+	void Awake () {
+		DontDestroyOnLoad(gameObject);
+	}
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

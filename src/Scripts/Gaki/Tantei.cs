@@ -1,0 +1,360 @@
+using UnityEngine;
+
+public class Tantei : MonoBehaviour
+{
+    private Vector3 moveDirec = Vector3.zero;
+    private Vector3 movePower = Vector3.zero;
+    //ガキが取得している到達点
+    private Vector3 movePoint = Vector3.zero;
+    private Vector3 newPosition = Vector3.zero;
+    private CharaData.MOVE_STATE moveState;
+    //移動スピード
+    private float moveSpeed;
+    //揺れ動くやつ用
+    private float swingTime;
+    //コイン用のやつ
+    public GameObject coinObj;
+    //charaDataObjのやつ
+    private CharaData charaDataScript;
+    //自分のID
+    private int myId;
+    //初期配置
+    private bool isLeft;
+    //GakiCommon
+    private GakiCommon gakiCommonScript;
+    //カレーフラグ
+    private bool isKare;
+    //ExecManager
+    private ExecManager execManagerScript;
+    //CharaCreateManager用
+    private CharaCreateManager charaCreateManagerScript;
+
+    private bool randomMove;
+    private float moveTime;
+    private bool isLoad;
+
+    //ゲームマネージャー
+    private GameManager gameManagerScript;
+    public void SetIsLoad()
+    {
+        this.isLoad = true;
+    }
+    void Start ()
+    {
+        this.gameManagerScript = GameObject.Find("GameManager").GetComponent<GameManager>();
+        this.charaDataScript   = GameObject.Find("CharaData").GetComponent<CharaData>();
+        this.execManagerScript = GameObject.Find("ExecManager").GetComponent<ExecManager>();
+        this.charaCreateManagerScript = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>();
+        if (!this.isLoad)
+        {
+            this.movePoint = this.charaDataScript.GetCreatePoint(this.isLeft)
+                + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
+            this.SetTextureDirec(this.movePower.x);
+            this.moveSpeed = Random.Range(50.0f, 80.0f);
+        }
+    }
+    public void SetScreenPoint(bool setState)
+    {
+        this.isLeft = setState;
+    }
+    //配置設定
+    public void SetInit(int setId)
+    {
+        this.gakiCommonScript = this.GetComponent<GakiCommon>();
+        this.myId = setId;
+        this.GetComponent<SpriteRenderer>().sprite = GameObject.Find("ZukanManager").GetComponent<ZukanManager>().GetSprite(setId);
+        Vector3 setVect = Vector3.zero;
+        if (!this.isLoad)
+        {
+            if (!this.isLeft)
+            {
+                setVect = new Vector3(Random.Range(300.0f, 310.0f), Random.Range(60.0f, 80.0f), 0.0f);
+                if (Random.Range(0, 100) < 50)
+                {
+                    setVect.x = Random.Range(780.0f, 850.0f);
+                }
+            }
+            else
+            {
+                setVect = new Vector3(Random.Range(150.0f, 250.0f), Random.Range(80.0f, 100.0f), 0.0f);
+                if (Random.Range(0, 100) < 50)
+                {
+                    setVect.x *= -1.0f;
+                }
+            }
+        }
+        else
+        {
+            if(this.isLeft == false)
+            {
+                setVect = new Vector3(Random.Range(365.0f, 675.0f), Random.Range(-30.0f, 60.0f), 0.0f);
+            }
+            else
+            {
+                setVect = new Vector3(Random.Range(-85.0f, 85.0f), Random.Range(-123.0f, 59.0f), 0.0f);
+            }
+            this.moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+        }
+        this.transform.position = setVect;
+    }
+    void Update ()
+    {
+        this.newPosition = this.transform.position;
+        //これは普通のキャラクターの動き(カレー以外)
+        if (!this.isKare)
+        {
+            this.UpdateNormalMove();
+            this.newPosition += this.movePower * Time.deltaTime;
+            this.transform.position = this.newPosition;
+            this.swingTime += Time.deltaTime;
+        }
+        else if(this.moveState != CharaData.MOVE_STATE.GO_OUT)
+        {
+            this.gakiCommonScript.SetKareMoveUpdate();
+        }
+        //タップから動き始めの動き
+        if (this.moveState == CharaData.MOVE_STATE.GO_OUT)
+        {
+            if (this.moveTime < 0.2f)
+            {
+                this.newPosition += -this.moveDirec * this.moveSpeed * Time.deltaTime;
+            }
+            else
+            {
+                this.newPosition += this.moveDirec * this.moveSpeed * Time.deltaTime;
+            }
+            this.moveSpeed *= 1.11f;
+            this.moveTime += Time.deltaTime;
+            this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * this.swingTime) * 20.0f);
+            this.newPosition += this.movePower * Time.deltaTime;
+            this.transform.position = this.newPosition;
+            this.swingTime += Time.deltaTime;
+            if (this.newPosition.y > CharaData.deadPointMax.y ||
+                 this.newPosition.y < CharaData.deadPointMin.y ||
+                 this.newPosition.x < CharaData.deadPointMin.x ||
+                 this.newPosition.x > CharaData.deadPointMax.x)
+            {
+                Destroy(this.gameObject);
+            }
+
+        }
+        //一定時間たったらカレーになる
+        else if (!this.isKare && this.execManagerScript.GetElapseSecFromEnd() >= 50400)
+        {
+            this.movePower = Vector3.zero;
+            this.transform.rotation = Quaternion.identity;
+            this.isKare = true;
+            this.gakiCommonScript.InitKareMove();
+            this.GetComponent<SpriteRenderer>().sprite = this.charaCreateManagerScript.GetKareSprite(this.myId);
+        }
+    }
+    //通常の移動更新
+    void UpdateNormalMove()
+    {
+        switch (this.moveState)
+        {
+            case CharaData.MOVE_STATE.CREATE:
+                this.moveDirec = this.movePoint - this.newPosition; this.moveDirec.Normalize();
+                this.newPosition += this.moveDirec * this.moveSpeed * Time.deltaTime;
+                this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * this.swingTime) * 6.0f);
+                if (Vector3.Distance(this.newPosition, this.movePoint) < 5.0f)
+                {
+                    this.moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+                    this.transform.rotation = Quaternion.identity;
+                }
+                break;
+            case CharaData.MOVE_STATE.SET_MOVE_POINT:
+                if (Random.Range(0.0f, 100.0f) < 2.0f)
+                {
+                    this.movePoint = this.charaDataScript.GetMovePoint(this.isLeft)
+                        + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
+                    this.moveSpeed = Random.Range(50.0f, 80.0f);
+                    this.moveState = CharaData.MOVE_STATE.MOVE;
+                    this.SetTextureDirec(this.movePoint.x - this.newPosition.x);
+                }
+                break;
+            case CharaData.MOVE_STATE.MOVE:
+                this.moveDirec = this.movePoint - this.newPosition; this.moveDirec.Normalize();
+                this.newPosition += this.moveDirec * this.moveSpeed * Time.deltaTime;
+                this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * this.swingTime) * 6.0f);
+                if (Vector3.Distance(this.newPosition, this.movePoint) < 5.0f)
+                {
+                    this.moveState = CharaData.MOVE_STATE.ACTION_A;
+                    this.transform.rotation = Quaternion.identity;
+                    this.randomMove = false;
+                    if (Random.Range(0.0f, 100.0f) < 50.0f)
+                    {
+                        this.randomMove = true;
+                    }
+                    this.moveSpeed = Random.Range(50.0f, 80.0f);
+                    this.moveTime = 0.0f;
+                }
+                break;
+            case CharaData.MOVE_STATE.ACTION_A:
+                this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * this.swingTime) * 5.0f);
+                float changeTime = this.moveTime / 2.0f;
+                if (this.moveTime > 2.0f)
+                {
+                    this.transform.rotation = Quaternion.identity;
+                    this.moveSpeed = 0.0f;
+                    this.moveDirec = Vector3.zero;
+                    if (Random.Range(0.0f, 100.0f) < 2.0f)
+                    {
+                        this.moveState = CharaData.MOVE_STATE.SET_MOVE_POINT;
+                    }
+                }
+                else if (!this.randomMove)
+                {
+                    if(changeTime < 0.3f || changeTime > 0.9f)
+                    {
+                        this.moveDirec = new Vector3(0.07f, 0.2f);
+                        this.SetTextureDirec(this.moveDirec.x);
+                    }
+                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
+                              (changeTime > 0.7f && changeTime < 0.8f))
+                    {
+                        this.moveDirec = new Vector3(-0.07f, -0.2f);
+                        this.SetTextureDirec(this.moveDirec.x);
+                    }
+                    else
+                    {
+                        this.moveDirec = Vector3.zero;
+                        this.transform.rotation = Quaternion.identity;
+                        this.randomMove = false;
+                        if (Random.Range(0.0f, 100.0f) < 50.0f)
+                        {
+                            this.randomMove = true;
+                        }
+                        this.moveSpeed = Random.Range(50.0f, 80.0f);
+                    }
+                }
+                else
+                {
+                    if (changeTime < 0.3f || changeTime > 0.9f)
+                    {
+                        this.moveDirec = new Vector3(-0.07f, 0.2f);
+                        this.SetTextureDirec(this.moveDirec.x);
+                    }
+                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
+                             (changeTime > 0.7f && changeTime < 0.8f))
+                    {
+                        this.moveDirec = new Vector3(0.07f, -0.2f);
+                        this.SetTextureDirec(this.moveDirec.x);
+                    }
+                    else
+                    {
+                        this.moveDirec = Vector3.zero;
+                        this.transform.rotation = Quaternion.identity;
+                        this.randomMove = false;
+                        if (Random.Range(0.0f, 100.0f) < 50.0f)
+                        {
+                            this.randomMove = true;
+                        }
+                        this.moveSpeed = Random.Range(50.0f, 80.0f);
+                    }
+                }
+                this.moveTime += Time.deltaTime;
+                this.newPosition += this.moveDirec * this.moveSpeed * Time.deltaTime;
+                break;
+        }
+    }
+    void OnMouseOver()
+    {
+        if(this.gameManagerScript.GetGameState() == 0)
+        {
+            return;
+        }
+        if (Input.GetMouseButton(0))
+        {
+            if (this.moveState == CharaData.MOVE_STATE.GO_OUT)
+            {
+                return;
+            }
+            if (!this.isKare)
+            {
+                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.GAKI_TAP);
+            }
+            else
+            {
+                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.GAKI_BAD);
+            }
+            ZukanManager zukanManagerScript = GameObject.Find("ZukanManager").GetComponent<ZukanManager>();
+            if (!zukanManagerScript.IsGet(this.myId))
+            {
+                zukanManagerScript.SetIsGet(this.myId);
+                ZukanDetailManager zukanDetailManagerScript = GameObject.Find("ZukanDetailManager").GetComponent<ZukanDetailManager>();
+                zukanDetailManagerScript.CreateNoticeObj(false);
+                zukanDetailManagerScript.SetIsCreateNewMark(this.myId);
+            }
+            this.charaCreateManagerScript.AddTapNum(this.myId);
+            GameObject.Find("GoodsCreateManager").GetComponent<GoodsCreateManager>().CreateJudge(this.transform.position);
+            this.moveState = CharaData.MOVE_STATE.GO_OUT;
+            this.moveDirec = new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f), 0.0f);
+            this.moveDirec.x = Mathf.Min(this.moveDirec.x, 0.4f);
+            this.moveDirec.y = Mathf.Min(this.moveDirec.y, 0.4f);
+            this.moveSpeed = Random.Range(200.0f, 250.0f);
+            if (this.isKare)
+            {
+                GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                                       this.transform.position, Quaternion.identity);
+                obj.GetComponent<Coin>().SetKareCoin();
+
+            }
+            else
+            {
+                for(int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(this.myId); i++)
+                {
+                    GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                                           this.transform.position, Quaternion.identity);
+                }
+            }
+            this.movePower = Vector3.zero;
+            this.transform.rotation = Quaternion.identity;
+            this.gakiCommonScript.TapCommon(this.isLeft);
+            this.GetComponent<SetCharaScale>().enabled = true;
+            this.SetTextureDirec(this.moveDirec.x);
+            this.moveTime = 0.0f;
+        }
+    }
+    void SetTextureDirec(float DirecX)
+    {
+        if(DirecX < 0.0f)
+        {
+            this.GetComponent<SetCharaScale>().SetTextureDirec(1.0f);
+        }
+        else
+        {
+            this.GetComponent<SetCharaScale>().SetTextureDirec(-1.0f);
+        }
+    }
+    public void Save(int saveIndex)
+    {
+        if (this.isLeft)
+        {
+            PlayerPrefs.SetInt("isLeft" + saveIndex.ToString(), 1);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("isLeft" + saveIndex.ToString(), 0);
+        }
+        if (this.isKare)
+        {
+            PlayerPrefs.SetInt("isKare" + saveIndex.ToString(), 1);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("isKare" + saveIndex.ToString(), 0);
+        }
+        PlayerPrefs.SetInt("myId" + saveIndex.ToString(), this.myId);
+    }
+    public void OnIsKare()
+    {
+        if (this.gakiCommonScript == null)
+        {
+            this.gakiCommonScript = this.GetComponent<GakiCommon>();
+        }
+        this.isKare = true;
+        this.gakiCommonScript.InitKareMove();
+        this.GetComponent<SpriteRenderer>().sprite = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>().GetKareSprite(this.myId);
+    }
+}
