@@ -278,7 +278,7 @@ MonoBehaviour {
 
     //コライダー上にあって、タップしたとする
     private void OnMouseOver() {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.END) {
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
             return;
         }
 

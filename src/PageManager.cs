@@ -256,6 +256,19 @@ public class PageManager : MonoBehaviour
         nowPage = setPage;
         SetLightSwing();
     }
+    public void SetNowPage(PAGE_TYPE setPage)
+    {
+        SetNowPage((int)setPage);
+    }
+
+    //図鑑のカテゴリの最初のページ
+    public enum PAGE_TYPE
+    {
+        GOODS = 3,
+        MEMORIE = 8,
+        LETTER = 9,
+        RARE_STAR = 11,
+    }
 
     void SetLightSwing()
     {

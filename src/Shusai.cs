@@ -226,7 +226,7 @@ public class Shusai : MonoBehaviour {
     }
 
 	void OnMouseOver(){
-		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.OPEN){
+		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.TITLE){
 			return;
 		}
 		if(Input.GetMouseButton(0)){

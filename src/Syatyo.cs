@@ -236,7 +236,7 @@ public class Syatyo : MonoBehaviour {
     }
 
 	void OnMouseOver(){
-		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.OPEN){
+		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.TITLE){
 			return;
 		}
 		if(Input.GetMouseButton(0)){

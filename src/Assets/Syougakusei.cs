@@ -445,7 +445,7 @@ public class Syougakusei : MonoBehaviour
 
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.ADVERTISE)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -215,7 +215,7 @@ public class Taisho : MonoBehaviour
 
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.ADVERTISE)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

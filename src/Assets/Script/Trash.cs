@@ -47,7 +47,7 @@ public class Trash : MonoBehaviour {
 
 	//ヒット中
 	void OnMouseOver() {
-		if(gameManagerScript.GetGameState() == GameManager.GameState.GAME_NOT_PLAY) {
+		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 

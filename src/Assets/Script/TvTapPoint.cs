@@ -97,7 +97,7 @@ public class TvTapPoint : MonoBehaviour {
 		RandomSetAd ();
 
 		if (zukanDetailManagerScript.GetIsTapNewMark (98) &&
-			GameManager.trophyState == GameManager.TROPHY_STATE.notSet) {
+			GameManager.trophyState == GameManager.TROPHY_STATE.NONE) {
 
 			vipCount = PlayerPrefs.GetInt ("vipCount");
 			if (vipCount < maxVipCount) {
@@ -131,7 +131,7 @@ public class TvTapPoint : MonoBehaviour {
 
 	void Update () {
 		//ゲーム状態を判断 / ゲームをプレイしていない場合は通さない
-		if(gameManagerScript.GetGameState() == GameManager.GameState.GAME_NOT_PLAY) {
+		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 
@@ -153,7 +153,7 @@ public class TvTapPoint : MonoBehaviour {
 		}
 
 		if(zukanDetailManagerScript.GetIsTapNewMark(98) && 
-			GameManager.trophyState == GameManager.TROPHY_STATE.notSet) {
+			GameManager.trophyState == GameManager.TROPHY_STATE.NONE) {
 
 			if (isVipShow == true) {
 				vipShowCount += Time.deltaTime;
@@ -200,7 +200,7 @@ public class TvTapPoint : MonoBehaviour {
 		}
 
 		//ゲーム画面以外は動かない
-		if(gameManagerScript.GetGameState() == GameManager.GameState.GAME_NOT_PLAY) {
+		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 		//他のメニューを開いている場合は動かない

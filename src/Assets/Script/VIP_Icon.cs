@@ -32,7 +32,7 @@ public class VIP_Icon : MonoBehaviour {
 		}
 
 		//ゲーム画面以外は動かない
-		if(gameManagerScript.GetGameState() == GameManager.GameState.GAME_NOT_PLAY) {
+		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 		//他のメニューを開いている場合は動かない

@@ -18,7 +18,7 @@ public class VipButton : MonoBehaviour {
 	public bool isVipShop = false;
 
 	void Start() {
-		if(GameManager.trophyState != GameManager.TROPHY_STATE.notSet && isEndingPop) {
+		if(GameManager.trophyState != GameManager.TROPHY_STATE.NONE && isEndingPop) {
 			GameObject.Find("Review_button_yes").GetComponent<BoxCollider2D>().enabled = true;
 			GameObject.Find("Review_button_no").GetComponent<BoxCollider2D>().enabled = true;
 			Destroy(this.transform.parent.gameObject);
@@ -110,7 +110,7 @@ public class VipButton : MonoBehaviour {
 	}
 
 	public void TapGoldTrophy() {
-		if(GameManager.trophyState != GameManager.TROPHY_STATE.notSet) {
+		if(GameManager.trophyState != GameManager.TROPHY_STATE.NONE) {
 			return;
 		}
 		if(Application.internetReachability == NetworkReachability.NotReachable) {
@@ -123,7 +123,7 @@ public class VipButton : MonoBehaviour {
 		}
 	}
 	public void TapSilverTrophy() {
-		if(GameManager.trophyState != GameManager.TROPHY_STATE.notSet) {
+		if(GameManager.trophyState != GameManager.TROPHY_STATE.NONE) {
 			return;
 		}
 		if(Application.internetReachability == NetworkReachability.NotReachable) {
@@ -136,7 +136,7 @@ public class VipButton : MonoBehaviour {
 		}
 	}
 	public void TapCopperTrophy() {
-		if(GameManager.trophyState != GameManager.TROPHY_STATE.notSet) {
+		if(GameManager.trophyState != GameManager.TROPHY_STATE.NONE) {
 			return;
 		}
 		if(Application.internetReachability == NetworkReachability.NotReachable) {

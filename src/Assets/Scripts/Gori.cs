@@ -323,7 +323,7 @@ public class Gori : MonoBehaviour
 	//クリックしたとき
 	void OnMouseOver()
 	{
-		if(gameManagerScript.GetGameState()==GameManager.STATE.PAUSE) return;
+		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.TITLE) return;
 		
 		if(Input.GetMouseButton(0) && moveState!=CharaData.MOVE_STATE.GO_OUT) //左クリック
 		{

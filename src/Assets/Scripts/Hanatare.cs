@@ -243,7 +243,7 @@ public class Hanatare : MonoBehaviour
 	//クリックしたとき
 	void OnMouseOver()
 	{
-		if(gameManagerScript.GetGameState()==GameManager.STATE.PAUSE) return;
+		if(gameManagerScript.GetGameState()==GameManager.GAME_STATE.TITLE) return;
 		
 		if(Input.GetMouseButton(0) && moveState!=CharaData.MOVE_STATE.GO_OUT) //左クリック
 		{

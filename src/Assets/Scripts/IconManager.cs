@@ -89,7 +89,7 @@ public class IconManager : MonoBehaviour {
 
     public void CreateMenuWindow(ICON_TYPE pushMenu)
     {
-        if (gameMnagaerScript.GetGameState() == GameManager.GAME_STATE.LOAD)
+        if (gameMnagaerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

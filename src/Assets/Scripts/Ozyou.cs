@@ -432,7 +432,7 @@ public class Ozyou : MonoBehaviour
     // タップした時
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.PAUSE)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -458,7 +458,7 @@ public class Putaro : MonoBehaviour
     // タップした時
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.PAUSE)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

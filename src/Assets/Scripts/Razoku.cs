@@ -332,7 +332,7 @@ public class Razoku : MonoBehaviour
     void OnMouseOver()
     {
         //ゲーム中でないなら操作しない
-        if (m_gameManagerScript.GetGameState() == GameManager.GAME_STATE.NONE)
+        if (m_gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -198,7 +198,7 @@ public class Rika : MonoBehaviour
     void UpdateNormalMove()
     {
         //ゲーム中でないなら処理しない
-        if(m_gameManagerScript.GetGameState() == GameManager.GAME_STATE.NONE)
+        if(m_gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

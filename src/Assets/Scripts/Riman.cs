@@ -452,7 +452,7 @@ public class Riman : MonoBehaviour
 	//マウスでこのガキの上にいるとき
 	void OnMouseOver()
 	{
-		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.DENY_OPERATION)
+		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
 		{
 			return;
 		}

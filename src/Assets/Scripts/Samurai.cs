@@ -491,7 +491,7 @@ public class Samurai : MonoBehaviour
 	//マウスでこのガキの上にいるとき
 	void OnMouseOver()
 	{
-		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.DENY_OPERATION)
+		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
 		{
 			return;
 		}

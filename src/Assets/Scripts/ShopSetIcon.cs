@@ -29,7 +29,7 @@ public class ShopSetIcon : MonoBehaviour
 			spawnPrefab.transform.SetParent(this.transform.parent.transform);
 		}
 
-		if (gameManagerScript.GetShopState(buttonType) != GameManager.SHOP_STATE.LOCKED)
+		if (gameManagerScript.GetShopState(buttonType) != GameManager.SHOP_STATE.CLOSE)
 		{
 			Destroy(conditionObj);
 		}
@@ -39,7 +39,7 @@ public class ShopSetIcon : MonoBehaviour
 	void Update () 
 	{
 		// 条件が合ったら条件外す
-		if (gameManagerScript.GetShopState(buttonType) == GameManager.SHOP_STATE.LOCKED)
+		if (gameManagerScript.GetShopState(buttonType) == GameManager.SHOP_STATE.CLOSE)
 		{
 			int count = 0;
 			for (int i = 0; i < 9; i ++)

@@ -302,7 +302,7 @@ public class Warashi : MonoBehaviour {
     }
 
     private void OnMouseOver() {
-        if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.PAUSE) {
+        if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
             return;
         }
         if (Input.GetMouseButton(0) && moveState != CharaData.MOVE_STATE.GO_OUT) {

@@ -330,7 +330,7 @@ public class Okame : MonoBehaviour
 
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameState.Stay)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -341,7 +341,7 @@ else
 
     private void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameState.Stay)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -279,7 +279,7 @@ public class Deko : MonoBehaviour
     //********************************************************************************
     void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TUTORIAL)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -314,7 +314,7 @@ public class Doushin : MonoBehaviour
     //********************************************************************************
     void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TUTORIAL)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

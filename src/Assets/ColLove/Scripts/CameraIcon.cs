@@ -25,7 +25,7 @@ public class CameraIcon : MonoBehaviour {
 			return;
 		}
 
-		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.PHOTO) {
+		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 

@@ -48,7 +48,7 @@ public class Icon : MonoBehaviour {
 	}
 
 	void OnMouseDown(){
-		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.PHOTO) {
+		if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) {
 			return;
 		}
 
@@ -169,7 +169,7 @@ public class Icon : MonoBehaviour {
 
 	bool IsRunSubIcon(){
 		if (iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.SHOP
-		    || iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.NOTHING
+		    || iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.SIIRE
 		    || iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.ZUKAN
 		    || iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.GATYA
 		    || iconManagerScript.GetNowOpenIcon() == IconManager.ICON_TYPE.OPTION) {

@@ -331,7 +331,7 @@ public class Bahha : MonoBehaviour
 
     void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.STAY_GAME)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -304,7 +304,7 @@ public class Debuchin : MonoBehaviour
 
     void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.STAY_GAME)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -420,7 +420,7 @@ public class Hyoukin : MonoBehaviour
 
     void OnMouseOver()
     {
-        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.INIT)
+        if (gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -29,7 +29,7 @@ public class VipTrophyButton : MonoBehaviour {
 		
 		if(vipData != null) return;
 
-		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.COUNT_DOWN) return;
+		if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) return;
 		
 		if(GameObject.Find("IconManager").GetComponent<IconManager>().GetIsPopup() || GameObject.Find("IconManager").GetComponent<IconManager>().GetIsOpenMenu()) return;
 

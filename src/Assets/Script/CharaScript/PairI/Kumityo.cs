@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSettingUtil;
 
 public class Kumityo : MonoBehaviour {
 
@@ -298,7 +297,7 @@ public class Kumityo : MonoBehaviour {
 	void OnMouseOver()
 	{
 		//ゲーム中
-		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.STOP) {
+		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.TITLE) {
 			return ;
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSettingUtil;
 
 public class Massh : MonoBehaviour {
 
@@ -376,7 +375,7 @@ public class Massh : MonoBehaviour {
 	void OnMouseOver()
 	{
 		//タップ禁止
-		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.STOP) {
+		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.TITLE) {
 			return ;
 		}
 

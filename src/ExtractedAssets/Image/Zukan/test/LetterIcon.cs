@@ -42,7 +42,7 @@ public class LetterIcon : MonoBehaviour {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.COUNT_DOWN) return;
+			if(gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE) return;
 			
 			if(iconManagerScript.GetIsPopup() || iconManagerScript.GetIsOpenMenu() || iconManagerScript.GetIsBackKey()) return;
 			
