@@ -18,9 +18,9 @@ namespace Host
 		public TimeManager.TimeSpeed Speed = TimeManager.TimeSpeed.x1;
 		public string Prefs = "dagashi.prefs";
 		public localizeManager.LANGUAGE Language = localizeManager.LANGUAGE.JPN;
-		public bool OpenTaptap, UseSdkExit;
+		public bool OpenTaptap, UseSdkExit, Offline;
 
-		public const string Usage = "usage: dagashi [--speed x1|x1min|...|x180min] [--prefs FILE] [--language JPN|CHN|KOR] [--taptap] [--sdk-exit]";
+		public const string Usage = "usage: dagashi [--speed x1|x1min|...|x180min] [--prefs FILE] [--language JPN|CHN|KOR] [--taptap] [--sdk-exit] [--offline]";
 
 		public static Options Parse(params string[] args)
 		{
@@ -34,6 +34,7 @@ namespace Host
 					case "--language": o.Language = Enum.Parse<localizeManager.LANGUAGE>(Value(args, ++i), true); break;
 					case "--taptap": o.OpenTaptap = true; break;
 					case "--sdk-exit": o.UseSdkExit = true; break;
+					case "--offline": o.Offline = true; break;
 					default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
@@ -54,16 +55,24 @@ namespace Host
 		readonly Stopwatch clock = Stopwatch.StartNew();
 		double nextFrame;
 		public bool Quitted { get; private set; }
+		static readonly Dictionary<FieldInfo, object> firstStatics = new Dictionary<FieldInfo, object>();
 
 		public Game(Options options, TextWriter output)
 		{
 			this.output = output;
 			Engine.Reset();
-			foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(CYReceiver).Assembly })
-				foreach (Type t in a.GetTypes())
-					if (!t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
+			// a new run of the player: the statics of the game and the plug-ins as a new process has them (a type
+			// initializer runs once a process, so their first values are kept and put back)
+			if (firstStatics.Count == 0)
+				foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(CYReceiver).Assembly })
+					foreach (Type t in a.GetTypes())
+						if (!t.IsGenericTypeDefinition)
+							foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+								if (!f.IsLiteral && !f.IsInitOnly) firstStatics[f] = f.GetValue(null);
+			foreach (KeyValuePair<FieldInfo, object> s in firstStatics) s.Key.SetValue(null, s.Value);
 			Engine.Out = output;
 			Engine.Platform = RuntimePlatform.Android;
+			Engine.Reachability = options.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Open(options.Prefs);
 			localizeManager.currentLanguage = options.Language;
 			CYReceiver.b_OpenTaptap = options.OpenTaptap;

@@ -47,17 +47,17 @@ public class TvTapPoint : MonoBehaviour {
 			}
 		}
 
-		int rateInitValue = 1;
+		int rateInitValue = 0;
 
 		int randomValue = Random.Range (0, weightRate);
 
 		for (int i = 0; i < 5; i++) {
+			rateInitValue += adTapInfoList [creatableCharaId [i]].weight;
 			if (randomValue < rateInitValue) {
 				GetComponent<SpriteRenderer> ().sprite = adTapInfoList [creatableCharaId [i]].sprite;
 				selectIndex = creatableCharaId [i];
 				break;
 			}
-			rateInitValue += adTapInfoList [creatableCharaId [i]].weight;
 		}
 	}
 
@@ -148,7 +148,8 @@ public class TvTapPoint : MonoBehaviour {
 		Vector3 localPosition = this.transform.localPosition;
 
 		if (time >= entryTime && isVipShow == false) {
-			this.transform.localPosition = localPosition;
+			GetComponent<SpriteRenderer> ().enabled = true;
+			this.transform.localPosition = localMovePoint;
 			return;
 		}
 

@@ -103,12 +103,6 @@ public class TitleIcon : MonoBehaviour
 		Vector3 screenPos = Camera.main.WorldToScreenPoint(this.transform.position);
 		//ワールド座標に変換
 		Vector3 tapPosition = Camera.main.ScreenToWorldPoint( new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos.z));
-
-		// 押したらアプリのページを開く
-		if (Input.GetMouseButtonDown(0))
-		{
-			Application.OpenURL("https://www.taptap.com/app/134478");
-		}
 	}
 
 	// Appliの広告を押したら
