@@ -74,13 +74,16 @@ namespace Host
 
 			// ---- the donation trophies: thank-you windows by tier, the windows that sell them, the badge
 			string[] tiers = { "gold", "silver", "copper" };
+			// after the ending (vipObj2) an ending-pop VipButton, which a trophy owner's Start turns into "review buttons on"
+			// and the removal of its parent, gives the review popup under the window back
 			GameObject Thanks(string name, string tier, bool endingPop)
 			{
 				return Prefab(name, w =>
 				{
 					w.AddComponent<SpriteRenderer>().sprite = Art("trophy_thanks_" + tier, 520, 600);
 					w.GetComponent<SpriteRenderer>().sortingOrder = 100;
-					Answer("trophy_thanks_close", w.transform, 0, -220, VipButton.BUTTONE_TYPE.NO, null, endingPop);
+					Answer("trophy_thanks_close", w.transform, 0, -220, VipButton.BUTTONE_TYPE.NO);
+					if (endingPop) Add<VipButton>(Obj("review_buttons_on", Obj("review_buttons_on", w.transform).transform), b => b.isEndingPop = true);
 				});
 			}
 			GameObject[] thanks = new GameObject[3], thanks2 = new GameObject[3];

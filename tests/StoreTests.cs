@@ -126,7 +126,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ReviewPopupAfterTheEndingComesOnceOffersTrophiesAndOpensTheStore()
+		public void ReviewPopupAfterTheEndingComesOnceUnderTheTrophyOfferAndOpensTheStore()
 		{
 			using Play play = Play.From(new[] { Help });
 			play.ToMain();
@@ -134,7 +134,14 @@ namespace Tests
 			string popup = play.Do("look ReviewPopWindow");
 			Assert.Contains("ZukaReviewVip", popup);
 			Assert.Contains("Review_button_yes (-120, -110) sprite=Review_button_yes collider=off", popup);
-			Assert.Contains("collider=on", play.Do("tap zuka_review_vip_no", "look Review_button_yes"));
+			play.Do("tap zuka_review_vip_yes");
+			string thanks = null;
+			Pay(1, () => thanks = play.Do("tap trophy_copper_button", "wait 0.1", "look"));
+			Assert.Contains("AdPopWindow (0, 0) sprite=trophy_thanks_copper", thanks);
+			Assert.DoesNotContain("VipTrophyWindow1(Clone)", thanks);
+			string review = play.Do("tap trophy_thanks_close", "look");
+			Assert.DoesNotContain("AdPopWindow", review);
+			Assert.Contains("Review_button_yes (-120, -110) sprite=Review_button_yes collider=on", review);
 			string store = play.Do("tap Review_button_yes", "look ReviewPopWindow");
 			Assert.Contains("postSNS: ExecURL", store);
 			Assert.Contains("open https://play.google.com/store/apps/details?id=jp.co.pririmex.subaru2cn", store);
@@ -144,10 +151,10 @@ namespace Tests
 			Assert.Contains("no object ReviewPopWindow", play.Do("look ReviewPopWindow"));
 
 			// a player with a trophy gets the review without the offer
-			using Play donor = Play.From(new[] { Help, "i	trophyState	1" });
-			donor.ToMain();
+			using Play donor = Play.From(new[] { Help, "i\ttrophyState\t1" });
+			donor.Do("wait 0.1");
 			EndingReview();
-			string review = donor.Do("wait 0.1", "look ReviewPopWindow");
+			review = donor.Do("wait 0.1", "look ReviewPopWindow");
 			Assert.DoesNotContain("ZukaReviewVip", review);
 			Assert.Contains("Review_button_no (120, -110) sprite=Review_button_no collider=on", review);
 		}
