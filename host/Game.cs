@@ -59,9 +59,15 @@ namespace Host
 		{
 			this.output = output;
 			Engine.Reset();
+			// a new run: statics back to their initial values (a default-valued initializer is not in the type initializer)
 			foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(CYReceiver).Assembly })
 				foreach (Type t in a.GetTypes())
-					if (!t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
+					if (!t.IsGenericTypeDefinition)
+					{
+						foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+						t.TypeInitializer?.Invoke(null, null);
+					}
 			Engine.Out = output;
 			Engine.Platform = RuntimePlatform.Android;
 			PlayerPrefs.Open(options.Prefs);
@@ -222,6 +228,7 @@ namespace Host
 		static string Shown(bool enabled, Color color)
 		{
 			if (!enabled) return " hidden";
+			if (color == new Color(0, 0, 0, 1)) return " black";
 			return color.a < 1 ? " alpha=" + color.a.ToString("0.00", CultureInfo.InvariantCulture) : "";
 		}
 	}

@@ -25,6 +25,13 @@ namespace Host
 		ExecManager exec, execWeek, execGomi, execOmoide, execAd;
 		readonly BoxGacha[] boxes = new BoxGacha[7];
 
+		/// <summary>The customer classes by collection id (jobs.md 4.1); localize.txt keys their names by class.</summary>
+		static readonly string[] Customers =
+		{
+			"Hanatare", "Gori", "Warashi", "Ozyou", "Putaro", "Razoku", "Rika", "Riman", "Samurai", "Debuchin", "Bahha", "Kagikko", "Hyoukin", "Otouto",
+			"Okame", "Taisho", "Syougakusei", "Kumityo", "Massh", "Doushin", "Deko", "Matti", "MushiSenshi", "Shusai", "Syatyo", "Tyugakusei", "Tantei",
+		};
+
 		public Scene1(Options options) { this.options = options; }
 
 		public void Build()
@@ -74,7 +81,7 @@ namespace Host
 					{
 						type = id < 27 ? ZukanDetailManager.OBJ_TYPE.GAKI : id < 72 ? ZukanDetailManager.OBJ_TYPE.GOODS
 							: id < 81 ? ZukanDetailManager.OBJ_TYPE.OMOIDE : id < 99 ? ZukanDetailManager.OBJ_TYPE.LETTER : ZukanDetailManager.OBJ_TYPE.GATYA,
-						name = "zukan_name_" + id,
+						name = "zukan_name_" + (id < 27 ? Customers[id] : id.ToString()),
 						explanation = "zukan_explanation_" + id,
 						starNum = 1 + id % 3,
 					};

@@ -177,6 +177,7 @@ public class OmoideCreateManager : MonoBehaviour
         if (addTableNum == -1)
         {
             Debug.Log("やばい！");
+            return;
         }
 
         //計10個まで作る

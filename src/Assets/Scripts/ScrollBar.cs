@@ -71,7 +71,7 @@ public class ScrollBar : MonoBehaviour
 			{
 				range = Vector3.Distance(pos, new Vector3(scrollPositionMin + (pageRange * i), pos.y, pos.z));
 				
-				if (minRange == 0.0f
+				if (i == 0
 				    || minRange > range)
 				{
 					minRange = range;
