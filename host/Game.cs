@@ -231,6 +231,7 @@ namespace Host
 		static string Shown(bool enabled, Color color)
 		{
 			if (!enabled) return " hidden";
+			if (color == new Color(0, 0, 0, 1)) return " black";
 			return color.a < 1 ? " alpha=" + color.a.ToString("0.00", CultureInfo.InvariantCulture) : "";
 		}
 	}
