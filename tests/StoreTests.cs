@@ -18,8 +18,15 @@ namespace Tests
 
 		static int Count(string name) { return Engine.Objects.Count(g => g.name == name); }
 
-		/// <summary>What the ending does for the review popup (IconManager.CreateReviewObj2); the ending is the collection's.</summary>
-		static void EndingReview() { GameObject.Find("IconManager").SendMessage("CreateReviewObj2"); }
+		// the ending letter (98) owned and not yet read
+		static readonly string[] LastLetter = { Help, "i\tisGet0\t0", "i\tisGet98\t1", "i\tisCreateNewMark0\t0", "i\tisCreateNewMark98\t1" };
+
+		/// <summary>The ending as the player reaches it: the last letter opened from the letter icon, read, its ending closed.</summary>
+		static void Ending(Play play)
+		{
+			play.ToMain();
+			play.Do("tap letter_icon(Clone)", "swipe DetailWindowData 0 600", "tap cmn_button01", "tap EndingObj", "wait 0.1");
+		}
 
 		static void Pay(int purchases, System.Action play)
 		{
@@ -108,17 +115,15 @@ namespace Tests
 		[Fact]
 		public void RestoreAnswersOnAndroidAndShowsTheConnectErrorOffline()
 		{
-			using Play play = Play.From(new[] { Help });
-			play.ToMain();
-			EndingReview();
+			using Play play = Play.From(LastLetter);
+			Ending(play);
 			play.Do("tap zuka_review_vip_yes");
 			string restored = play.Do("tap VipTrophyWindow1_restore", "tap VipTrophyWindow1_restore", "look VipTrophyWindow1(Clone)");
 			Assert.Equal(4, restored.Split("sound BUTTON_OK").Length - 1);
 			Assert.DoesNotContain("NativeDialogs", restored);
 			Assert.Contains("trophy_gold_button", restored);
-			using Play offline = Play.From(new[] { Help }, "--offline");
-			offline.ToMain();
-			EndingReview();
+			using Play offline = Play.From(LastLetter, "--offline");
+			Ending(offline);
 			string error = offline.Do("tap zuka_review_vip_yes", "tap VipTrophyWindow1_restore", "look");
 			Assert.Contains("NativeDialogs: 通信エラーが発生しました。", error);
 			Assert.DoesNotContain("VipTrophyWindow1(Clone)", error);
@@ -128,9 +133,8 @@ namespace Tests
 		[Fact]
 		public void ReviewPopupAfterTheEndingComesOnceUnderTheTrophyOfferAndOpensTheStore()
 		{
-			using Play play = Play.From(new[] { Help });
-			play.ToMain();
-			EndingReview();
+			using Play play = Play.From(LastLetter);
+			Ending(play);
 			string popup = play.Do("look ReviewPopWindow");
 			Assert.Contains("ZukaReviewVip", popup);
 			Assert.Contains("Review_button_yes (-120, -110) sprite=Review_button_yes collider=off", popup);
@@ -147,13 +151,15 @@ namespace Tests
 			Assert.Contains("open https://play.google.com/store/apps/details?id=jp.co.pririmex.subaru2cn", store);
 			Assert.Contains("NormalReviewWindowObj", store);
 			Assert.Contains("no object ReviewPopWindow", play.Do("tap Review_button_no", "look ReviewPopWindow"));
-			EndingReview();
-			Assert.Contains("no object ReviewPopWindow", play.Do("look ReviewPopWindow"));
+
+			// once: a player who has had it gets no popup at the ending
+			using Play again = Play.From(With(LastLetter, "i\tCreateReviewObj\t1"));
+			Ending(again);
+			Assert.Contains("no object ReviewPopWindow", again.Do("look ReviewPopWindow"));
 
 			// a player with a trophy gets the review without the offer
-			using Play donor = Play.From(new[] { Help, "i\ttrophyState\t1" });
-			donor.Do("wait 0.1");
-			EndingReview();
+			using Play donor = Play.From(With(LastLetter, "i\ttrophyState\t1"));
+			Ending(donor);
 			review = donor.Do("wait 0.1", "look ReviewPopWindow");
 			Assert.DoesNotContain("ZukaReviewVip", review);
 			Assert.Contains("Review_button_no (120, -110) sprite=Review_button_no collider=on", review);
