@@ -49,8 +49,8 @@ namespace Host
 		void Managers()
 		{
 			const int Day = 24 * 60 * 60, Years = 3650 * Day;
+			Add<TimeManager>(Obj("TimeManager"), t => t.timeSpeeMode = options.Speed);	// its speed is set before the load catches up
 			gameManager = Add<GameManager>(Obj("GameManager"));
-			Add<TimeManager>(Obj("TimeManager"), t => t.timeSpeeMode = options.Speed);
 			exec = Add<ExecManager>(Obj("ExecManager"), e =>
 			{
 				// one entry a stock type: selling hours, a customer every 5 minutes, the price of the stock

@@ -98,15 +98,11 @@ namespace UnityEngine
 			keysDown.Clear();
 			wasHeld = held;
 
+			// as the player loop: the Start of what came last frame, the mouse events, then Start of what they made, and Update
+			Starts(Live());
 			PointerEvents();
-
-			List<MonoBehaviour> live = new List<MonoBehaviour>();
-			foreach (GameObject g in objects.ToArray())
-				if (g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray())
-						if (c is MonoBehaviour m && m.awoken && m.enabled) live.Add(m);
-			foreach (MonoBehaviour m in live)
-				if (!m.started && !m.destroyed && m.go.activeInHierarchy) { m.started = true; Call(m, "Start"); }
+			List<MonoBehaviour> live = Live();
+			Starts(live);
 			foreach (MonoBehaviour m in live)
 				if (m.started && !m.destroyed && m.enabled && m.go.activeInHierarchy) Call(m, "Update");
 
@@ -129,6 +125,21 @@ namespace UnityEngine
 				LoadScene(index, () => SceneBuilder(index));
 			}
 			PlayerPrefs.Flush();
+		}
+
+		static List<MonoBehaviour> Live()
+		{
+			List<MonoBehaviour> live = new List<MonoBehaviour>();
+			foreach (GameObject g in objects.ToArray())
+				if (g.activeInHierarchy)
+					foreach (Component c in g.components.ToArray())
+						if (c is MonoBehaviour m && m.awoken && m.enabled) live.Add(m);
+			return live;
+		}
+		static void Starts(List<MonoBehaviour> live)
+		{
+			foreach (MonoBehaviour m in live)
+				if (!m.started && !m.destroyed && m.go.activeInHierarchy) { m.started = true; Call(m, "Start"); }
 		}
 
 		/// <summary>Sends a message to every behaviour of every scene object (OnApplicationQuit, OnApplicationPause).</summary>

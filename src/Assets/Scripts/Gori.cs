@@ -125,13 +125,6 @@ public class Gori : MonoBehaviour
 			newPosition+=movePower*Time.deltaTime;
 			transform.position=newPosition;
 			swingTime+=Time.deltaTime;
-
-			if(execManagerScript.GetElapseSecFromEnd()>=50400)
-			{
-				//カレーに変更
-				isKare=true;
-				GetComponent<SpriteRenderer>().sprite=charaCreateManagerScript.GetKareSprite(myId);
-			}
 		}
 		else
 		{

@@ -69,7 +69,7 @@ public class GomiCreateManager : MonoBehaviour {
 
 	public void Save(){
 		PlayerPrefs.SetInt("trashCreateCount", trashCreateCount);
-		PlayerPrefs.SetInt("gatyaCoinCreateCount", gatyaCoinCreateCount);
+		PlayerPrefs.SetInt("trashGatyaCoinCreateCount", gatyaCoinCreateCount);
 
 		int index = 0;
 		GameObject[] gomis = GameObject.FindGameObjectsWithTag("Trash");
@@ -87,7 +87,7 @@ public class GomiCreateManager : MonoBehaviour {
 			gatyaCoinCreateCount = 0;
 		} else {
 			trashCreateCount = PlayerPrefs.GetInt("trashCreateCount");
-			gatyaCoinCreateCount = PlayerPrefs.GetInt("gatyaCoinCreateCount");
+			gatyaCoinCreateCount = PlayerPrefs.GetInt("trashGatyaCoinCreateCount");
 
 			
 			for(int index = 0; index < trashCreateCount; index++){

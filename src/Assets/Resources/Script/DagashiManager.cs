@@ -60,7 +60,7 @@ public class DagashiManager : MonoBehaviour {
 			for( int i = 0; i < dagashiSetObj.Length; i++ ){
 				dagashiSetObj[i].GetComponent<DagashiObj>().SetIsShiireActive(true);
 			}
-			for( int i = 0; i < deleteCount; i++ ){
+			for( int i = 0; i < deleteCount - 1; i++ ){
 				dagashiSetObj[i].GetComponent<DagashiObj>().SetIsShiireActive(false);
 			}
 		}else{
