@@ -37,7 +37,8 @@ namespace Host
 			for (int i = 0; i < 45; i++) goods.goodsInfo[i] = new GoodsCreateManager.GoodsInfo { goodsId = 27 + i, customerId1 = -1, sumTapNum = 1 };
 		}
 
-		/// <summary>The left room (camera at x = 0) and the right room (x = 640), with the points where customers land and wander.</summary>
+		/// <summary>The left room (camera at x = 0) and the right room (x = 640), with the points where customers land (mid-room,
+		/// a hop from the doors) and wander.</summary>
 		void Rooms()
 		{
 			Spr("room_left", null, 0, 0, "room_left", Camera.Width, Camera.Height, false, -100);
@@ -45,10 +46,10 @@ namespace Host
 			Transform points = charaData.transform;
 			charaData.leftMovePointObj = new GameObject[15];
 			for (int i = 0; i < 15; i++) charaData.leftMovePointObj[i] = Obj("left_move_point" + i, points, -240 + 120 * (i % 5), -170 + 110 * (i / 5));
-			charaData.leftCreatePointObj = new[] { Obj("left_create_point0", points, -200, 0), Obj("left_create_point1", points, 0, -40), Obj("left_create_point2", points, 200, 0) };
+			charaData.leftCreatePointObj = new[] { Obj("left_create_point0", points, -80, -20), Obj("left_create_point1", points, 0, -60), Obj("left_create_point2", points, 80, -20) };
 			charaData.rightMovePointObj = new GameObject[10];
 			for (int i = 0; i < 10; i++) charaData.rightMovePointObj[i] = Obj("right_move_point" + i, points, 400 + 120 * (i % 5), -150 + 150 * (i / 5));
-			charaData.rightCreatePointObj = new[] { Obj("right_create_point0", points, 450, 0), Obj("right_create_point1", points, 820, 0) };
+			charaData.rightCreatePointObj = new[] { Obj("right_create_point0", points, 580, -20), Obj("right_create_point1", points, 700, -20) };
 		}
 
 		/// <summary>Money and gacha coins: they hop, fly to the counter, then add their value with a flash.</summary>
