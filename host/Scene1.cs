@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Make;
@@ -26,10 +27,12 @@ namespace Host
 		readonly BoxGacha[] boxes = new BoxGacha[7];
 
 		/// <summary>The customer classes by collection id (jobs.md 4.1); localize.txt keys their names by class.</summary>
-		static readonly string[] Customers =
+		static readonly Type[] customers =
 		{
-			"Hanatare", "Gori", "Warashi", "Ozyou", "Putaro", "Razoku", "Rika", "Riman", "Samurai", "Debuchin", "Bahha", "Kagikko", "Hyoukin", "Otouto",
-			"Okame", "Taisho", "Syougakusei", "Kumityo", "Massh", "Doushin", "Deko", "Matti", "MushiSenshi", "Shusai", "Syatyo", "Tyugakusei", "Tantei",
+			typeof(Hanatare), typeof(Gori), typeof(Warashi), typeof(Ozyou), typeof(Putaro), typeof(Razoku), typeof(Rika), typeof(Riman), typeof(Samurai),
+			typeof(Debuchin), typeof(Bahha), typeof(Kagikko), typeof(Hyoukin), typeof(Otouto), typeof(Okame), typeof(Taisho), typeof(Syougakusei),
+			typeof(Kumityo), typeof(Massh), typeof(Doushin), typeof(Deko), typeof(Matti), typeof(MushiSenshi), typeof(Shusai), typeof(Syatyo),
+			typeof(Tyugakusei), typeof(Tantei),
 		};
 
 		public Scene1(Options options) { this.options = options; }
@@ -81,7 +84,7 @@ namespace Host
 					{
 						type = id < 27 ? ZukanDetailManager.OBJ_TYPE.GAKI : id < 72 ? ZukanDetailManager.OBJ_TYPE.GOODS
 							: id < 81 ? ZukanDetailManager.OBJ_TYPE.OMOIDE : id < 99 ? ZukanDetailManager.OBJ_TYPE.LETTER : ZukanDetailManager.OBJ_TYPE.GATYA,
-						name = "zukan_name_" + (id < 27 ? Customers[id] : id.ToString()),
+						name = "zukan_name_" + (id < 27 ? customers[id].Name : id.ToString()),
 						explanation = "zukan_explanation_" + id,
 						starNum = 1 + id % 3,
 					};

@@ -10,14 +10,6 @@ namespace Host
 		/// <summary>Coins as the game instantiates them: a money coin, a gacha coin, and the bursts of each (TV presents).</summary>
 		GameObject coin, gatyaCoin, moneyCoinBurst, gatyaCoinBurst;
 
-		/// <summary>The customer classes by collection id.</summary>
-		static readonly Type[] customers =
-		{
-			typeof(Hanatare), typeof(Gori), typeof(Warashi), typeof(Ozyou), typeof(Putaro), typeof(Razoku), typeof(Rika), typeof(Riman), typeof(Samurai),
-			typeof(Debuchin), typeof(Bahha), typeof(Kagikko), typeof(Hyoukin), typeof(Otouto), typeof(Okame), typeof(Taisho), typeof(Syougakusei),
-			typeof(Kumityo), typeof(Massh), typeof(Doushin), typeof(Deko), typeof(Matti), typeof(MushiSenshi), typeof(Shusai), typeof(Syatyo),
-			typeof(Tyugakusei), typeof(Tantei),
-		};
 
 		partial void BuildShopFloor()
 		{
@@ -28,13 +20,6 @@ namespace Host
 			Litter();
 			ShiireWindow();
 			Add<Fever_Anim>(Spr("fever", cameraObj.transform, 0, 250, "fever0", 500, 150, false, 300), f => f.feverAnim = Arts("fever", 15, 500, 150));
-
-			// the collection's notice and NEW mark, which a customer's first tap shows
-			zukanDetail.noticeObj = Prefab("ZukanNotice", n => Spr("zukan_notice", n.transform, 0, 300, "zukan_notice", 400, 80, false, 400));
-			zukanDetail.newMarkObj = Prefab("NewMark", n => Spr("new_mark", n.transform, 0, 0, "new_mark", 50, 50, false, 60));
-			// no goods until the collection sets its table (no customer asks for one)
-			goods.goodsInfo = new GoodsCreateManager.GoodsInfo[45];
-			for (int i = 0; i < 45; i++) goods.goodsInfo[i] = new GoodsCreateManager.GoodsInfo { goodsId = 27 + i, customerId1 = -1, sumTapNum = 1 };
 		}
 
 		/// <summary>The left room (camera at x = 0) and the right room (x = 640), with the points where customers land (mid-room,

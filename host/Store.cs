@@ -142,27 +142,12 @@ namespace Host
 			iconManager.reviewObj2 = Review("ReviewWindow2", true);
 
 			// ---- the TV: the ad window (the rewarded video's watch button), the rewards, the characters on it
-			GameObject coinEffect = Prefab("CoinEffect", e =>
-			{
-				e.AddComponent<SpriteRenderer>().sortingOrder = 300;
-				e.AddComponent<Effect>();
-			});
-			GameObject Coin(string name, bool gatya)
-			{
-				return Prefab(name, c =>
-				{
-					c.AddComponent<SpriteRenderer>().sprite = Art(gatya ? "coin_gatya" : "coin_money", 40, 40);
-					c.GetComponent<SpriteRenderer>().sortingOrder = 300;
-					Add<Coin>(c, k => { k.isGatyaCoin = gatya; k.oneCoinMoney = gatya ? 1 : 100; k.effectObj = coinEffect; });
-				});
-			}
-			GameObject moneyCoin = Coin("MoneyCoin", false), gatyaCoin = Coin("GatyaCoin", true);
 			GameObject Burst(string name, bool gatya, int min, int max)
 			{
 				return Prefab(name, g =>
 				{
 					if (gatya) Add<GatyaCoinGenerate>(g, p => { p.createObj = gatyaCoin; p.createMin = min; p.createMax = max; });
-					else Add<MoneyCoinGenerate>(g, p => { p.createObj = moneyCoin; p.createMin = min; p.createMax = max; });
+					else Add<MoneyCoinGenerate>(g, p => { p.createObj = coin; p.createMin = min; p.createMax = max; });
 				});
 			}
 			GameObject adTv = Prefab("AdTvWindow", w =>
@@ -185,7 +170,7 @@ namespace Host
 				t.adTvObj = adTv;
 				t.presentObj = new[]
 				{
-					Burst("MoneyCoinGenerate", false, 20, 40), Burst("GatyaCoinGenerate", true, 20, 40),
+					moneyCoinBurst, gatyaCoinBurst,
 					Burst("MoneyPresent", false, 3, 6), Burst("GatyaPresent", true, 1, 3), Burst("VipMoneyPresent", false, 6, 12),
 				};
 				// the TV is tappable before its ad is ready only as the "kakin" icon (after the ending, no trophy yet): the

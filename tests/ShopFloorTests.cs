@@ -54,13 +54,17 @@ namespace Tests
 		/// <summary>The customers a look shows.</summary>
 		static List<Seen> Kids(string look)
 		{
-			return Regex.Matches(look, @"(\w+)\(Clone\) \((-?\d+), -?\d+\) sprite=(\w+)( collider=on)?")
-				.Select(m => new Seen { Name = m.Groups[1].Value, X = int.Parse(m.Groups[2].Value), Sprite = m.Groups[3].Value, Tappable = m.Groups[4].Success })
+			return Regex.Matches(look, @"(\w+)\(Clone\) \((-?\d+), -?\d+\) sprite=(\w+).* collider=(on|off)")
+				.Where(m => m.Groups[1].Value != "omoide")
+				.Select(m => new Seen { Name = m.Groups[1].Value, X = int.Parse(m.Groups[2].Value), Sprite = m.Groups[3].Value, Tappable = m.Groups[4].Value == "on" })
 				.ToList();
 		}
 
 		static int X(string look) { return int.Parse(Regex.Match(look, @"\((-?\d+), ").Groups[1].Value); }
 		static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
+
+		/// <summary>How many sweets on the shelves show this (e.g. a fading or gone "alpha=").</summary>
+		static int Sweets(string text, string what) { return Regex.Matches(text, @"(?m)^\s*dagashi\d+ .*" + Regex.Escape(what)).Count; }
 
 		/// <summary>Turns to the room of the first object of that name, as a player looks for it.</summary>
 		static void TurnTo(Play play, string name)
@@ -129,11 +133,11 @@ namespace Tests
 			string half = play.Do("wait 1.3", "look ShiireGauge", "look DagashiManager");
 			Assert.Contains("slider=3600/7200", half);
 			Assert.Contains("image=gauge_fill1", half);
-			Assert.Equal(5, Count(half, "alpha="));
+			Assert.Equal(5, Sweets(half, "alpha="));
 			Assert.Contains("dagashi4 (240, 220) sprite=dagashi4 alpha=", half);
 			string sold = play.Do("wait 1", "look ShiireGauge", "look DagashiManager");
 			Assert.Contains("slider=0/10", sold);
-			Assert.Equal(10, Count(sold, "alpha="));
+			Assert.Equal(10, Sweets(sold, "alpha="));
 		}
 
 		[Fact]
@@ -156,12 +160,12 @@ namespace Tests
 			string tapped = play.Do("tap Hanatare(Clone)", "look");
 			Assert.Contains("sound GAKI_TAP", tapped);
 			Assert.Contains("sound NOTICE", tapped);
-			Assert.Contains("zukan_notice", tapped);
+			Assert.Contains("notice_zukan", tapped);
 			Assert.Contains("new_mark", tapped);
 			string paid = play.Do("wait 4.5", "look");
 			Assert.Equal(3, Count(paid, "sound MONEY"));
 			Assert.Contains("NowMoney (-150, 520) text=\"1300\"", paid);
-			Assert.DoesNotContain("zukan_notice", paid);
+			Assert.DoesNotContain("notice_zukan", paid);
 			Assert.Single(Kids(paid));
 			string again = play.Do("tap Hanatare(Clone)", "wait 0.5");
 			Assert.Contains("sound GAKI_TAP", again);
@@ -278,7 +282,7 @@ namespace Tests
 			Assert.Contains(kids, k => k.Name == "Hanatare" && k.Sprite == "zukan0" && k.X < 320);
 			Assert.Contains("sprite=gomi1 collider=on", floor);
 			Assert.Contains("sprite=gomi3 collider=on", floor);
-			Assert.Equal(3, Count(floor, "alpha=0.00"));
+			Assert.Equal(3, Sweets(floor, "alpha=0.00"));
 			Assert.Contains("dagashi2 (0, 220) sprite=dagashi2 alpha=0.00", floor);
 			Assert.InRange(Gauge(floor), 2385, 2390);
 
@@ -288,7 +292,7 @@ namespace Tests
 			Func<string, string[]> kinds = look => Kids(look).Select(k => k.Name + (k.X > 320 ? " right " : " left ") + k.Sprite).OrderBy(s => s).ToArray();
 			Assert.Equal(kinds(floor), kinds(after));
 			Assert.Equal(2, Count(after, "Trash"));
-			Assert.Equal(3, Count(after, "alpha=0.00"));
+			Assert.Equal(3, Sweets(after, "alpha=0.00"));
 			Assert.InRange(Gauge(after), 2383, 2390);
 		}
 

@@ -265,7 +265,7 @@ namespace Tests
 				GameObject tv = GameObject.Find("TvTapPoint");
 				for (int i = 0; i < 100 && Count("GatyaCoinGenerate(Clone)") == 0; i++) tv.SendMessage("CreateRandomCoin", false);
 				play.Do("wait 0.1");
-				int coins = Count("GatyaCoin(Clone)");
+				int coins = Count("gatya_coin(Clone)");
 				if (vip) Assert.InRange(coins, 40, 78);
 				else Assert.InRange(coins, 20, 39);
 				if (vip) Assert.Contains("NowGatyaMoney (150, 520) text=\"" + (50000 + coins) + "\"", play.Do("wait 5", "look 2DCanvas"));
