@@ -220,6 +220,7 @@ namespace Host
 			if (image != null) d.Append(" image=").Append(image.sprite == null ? "none" : image.sprite.name).Append(Shown(image.enabled, image.color));
 			Text text = g.GetComponent<Text>();
 			if (text != null) d.Append(" text=\"").Append(text.text.Replace("\n", "\\n")).Append('"').Append(Shown(text.enabled, text.color));
+			if (text != null && text.font != null) d.Append(" font=").Append(text.font.name);
 			Slider slider = g.GetComponent<Slider>();
 			if (slider != null) d.Append(" slider=").Append(Math.Round(slider.value)).Append('/').Append(Math.Round(slider.maxValue));
 			BoxCollider2D box = g.GetComponent<BoxCollider2D>();

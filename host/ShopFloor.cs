@@ -131,7 +131,7 @@ namespace Host
 			});
 			gomi.createGatyaCoinObj = gatyaCoin;
 			gomi.gomiSprite = Arts("gomi", 4, 60, 60);
-			float[] point = { -220, -150, -60, -100, 100, -170, 230, -60, 480, -140, 800, -90 };
+			float[] point = { -220, 20, -60, 80, 100, 20, 230, 80, 480, -140, 800, -90 };
 			gomi.gomiPointObj = new GameObject[point.Length / 2];
 			for (int i = 0; i < gomi.gomiPointObj.Length; i++) gomi.gomiPointObj[i] = Obj("gomi_point" + i, gomi.transform, point[2 * i], point[2 * i + 1]);
 		}

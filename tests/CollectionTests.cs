@@ -30,10 +30,10 @@ namespace Tests
 		[Fact]
 		public void J12_TappingACustomerEnoughPopsOutItsGoodsIntoTheBook()
 		{
-			using Play play = Play.From(Save("leftGakiCount 0", "rightGakiCount 0", "gakiTapNum0 4"));
+			// Hanatare (id 0) on the floor, tapped 4 times before: the fifth tap brings its goods (27)
+			using Play play = Play.From(Save("leftGakiCount 1", "rightGakiCount 0", "myId0 0", "isLeft0 1", "gakiTapNum0 4"));
 			play.ToMain();
-			TapCustomer(0);
-			string shown = play.Do("look");
+			string shown = play.Do("tap Hanatare(Clone)", "look");
 			Assert.Contains("goods(Clone)", shown);
 			Assert.Contains("sprite=zukan27", shown);
 			Assert.Contains("notice_zukan(Clone)", shown);
@@ -152,6 +152,10 @@ namespace Tests
 			Assert.Contains("NowMoney (0, 300) text=\"3500\"", dear);
 			Assert.DoesNotContain("shop_sold_out", dear);
 			Assert.Contains("interior2 (-180, 300) sprite=interior2 alpha=0.00", dear);
+			// the stock that shop 0 unlocks is lit in the stock menu
+			string stock = play.Do("tap main_icon02", "tap main_icon01", "look MenuWindow");
+			Assert.Contains("color_down1 (0, 100) sprite=color_down hidden", stock);
+			Assert.Contains("color_down2 (200, 100) sprite=color_down\n", stock.Replace("\r", ""));
 		}
 
 		[Fact]

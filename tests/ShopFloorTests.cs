@@ -243,11 +243,10 @@ namespace Tests
 		[Fact]
 		public void J23_FeverPlaysItsMusicAndBannerWithACustomerEveryHalfSecondForFifteenSeconds()
 		{
-			using Play play = Play.From(Saved());
+			// the TV's ad is ready at once at this speed, and its first reward is a fever (J22)
+			using Play play = Play.From(Saved(), "--speed", "x180min");
 			play.ToMain();
-			// the TV's reward (J22) calls this
-			GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>().SetIsFever();
-			string fever = play.Do("wait 2", "look");
+			string fever = play.Do("tap TvTapPoint", "tap tv_watch_button", "wait 2", "look");
 			Assert.Contains("music FEVER", fever);
 			Assert.Matches(@"fever \(0, 250\) sprite=fever[12]\r?\n", fever);
 			Assert.InRange(Kids(play.Do("look SetColliderGrp")).Count, 3, 4);

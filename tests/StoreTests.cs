@@ -199,6 +199,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LanguageGivesTheBookItsTextsAndTheirFont()
+		{
+			foreach ((string language, string name) in new[] { ("JPN", "ゴリ"), ("CHN", "大猩猩") })
+			{
+				using Play play = Play.From(new[] { Help, "i\tisGet0\t0", "i\tisGet1\t1" }, "--language", language);
+				play.ToMain();
+				string text = play.Do("tap main_icon03", "wait 1", "tap zukan_obj1", "look ZukanTextGrp");
+				Assert.Contains("zukan_name_text (0, 40) text=\"" + name + "\" font=font_" + language, text);
+			}
+		}
+
+		[Fact]
 		public void VipNoAdsVipMusicTrophyAndOfferCountSurviveAReload()
 		{
 			using Play play = Play.From(new[] { Help, "s\tisVIP\tTrue", "s\tisAdDelete\tTrue", "s\tisVipBGM\tTrue", "i\ttrophyState\t3", "i\tvipCount\t2" });
