@@ -8,11 +8,10 @@ namespace Host
 	/// (GATYA), the shop expansion (SHOP) with the interior in the room, memories, goods, letters and the options.</summary>
 	partial class Scene1
 	{
-		GameObject effectPrefab, newMarkPrefab, endingPrefab;
+		GameObject newMarkPrefab, endingPrefab;
 
 		partial void BuildCollection()
 		{
-			effectPrefab = SprPrefab("effect", "effect", 100, 100, 60, e => e.AddComponent<Effect>());
 			newMarkPrefab = SprPrefab("new_mark", "new_mark", 60, 40, 130);
 			endingPrefab = SprPrefab("ending", "ending", Camera.Width, Camera.Height, 300, e => e.AddComponent<EndingSprite>(), true);
 			CollectionData();
@@ -32,7 +31,7 @@ namespace Host
 				// customer i's first goods at 5 taps, the second (customers 0-17) at 20
 				goods.goodsInfo[i] = new GoodsCreateManager.GoodsInfo { goodsId = 27 + i, customerId1 = i % 27, sumTapNum = i < 27 ? 5 : 20 };
 			}
-			goods.goodsObj = SprPrefab("goods", "goods", 100, 100, 60, g => Add<Goods>(g, c => c.effectObj = effectPrefab));
+			goods.goodsObj = SprPrefab("goods", "goods", 100, 100, 60, g => Add<Goods>(g, c => c.effectObj = effect));
 
 			omoide.omoideInfo = new OmoideCreateManager.OmoideInfo[9];
 			for (int i = 0; i < 9; i++)
@@ -170,19 +169,6 @@ namespace Host
 			Spr("zukan_window_info04_1", w.transform, 120, -250, "gacha_series0", 160, 60, false, 210);
 		}
 
-		/// <summary>A prefab that shows a sprite (and can be tapped), with what else it carries.</summary>
-		static GameObject SprPrefab(string name, string sprite, float width, float height, int order, Action<GameObject> build = null, bool collider = false)
-		{
-			return Prefab(name, g =>
-			{
-				SpriteRenderer r = g.AddComponent<SpriteRenderer>();
-				r.sprite = Art(sprite, width, height);
-				r.sortingOrder = order;
-				if (collider) g.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-				build?.Invoke(g);
-			});
-		}
-
 		/// <summary>The page bar of a paged window: the track (tapped) and the knob.</summary>
 		static void PageBar(GameObject window, int pages, float y)
 		{
@@ -298,11 +284,10 @@ namespace Host
 			omoide.createOmoideObj = SprPrefab("omoide", "omoide", 100, 100, 0, o =>
 			{
 				o.AddComponent<SetCollider>();
-				Add<Omoide>(o, m => { m.effectObj = effectPrefab; m.kirakiraEffectObj = kirakira; });
+				Add<Omoide>(o, m => { m.effectObj = effect; m.kirakiraEffectObj = kirakira; });
 				Add<Effect>(Spr("Effect", o.transform, 0, 0, "omoide_glow", 100, 100), e => e.omoideEffect = true);
 			}, true);
-			omoide.createGatyaCoinObj = SprPrefab("gatya_coin", "gatya_coin", 40, 40, 60,
-				c => Add<Coin>(c, m => { m.isGatyaCoin = true; m.oneCoinMoney = 1; m.effectObj = effectPrefab; }));
+			omoide.createGatyaCoinObj = gatyaCoin;
 		}
 
 		/// <summary>The options window: BGM, SE and push toggles, the help, and the back button that closes it.</summary>

@@ -188,15 +188,9 @@ namespace Host
 				foreach (GameObject g in Engine.Objects)
 					if (g.transform.parent == null && g.activeInHierarchy) Describe(g, 0, true);
 			}
-			AudioSource music = Engine.Objects.SelectMany(g => g.activeInHierarchy ? Components<AudioSource>(g) : new AudioSource[0])
-				.FirstOrDefault(a => a.isPlaying);
+			AudioSource music = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AudioSource>())
+				.FirstOrDefault(a => a != null && a.isPlaying);
 			output.WriteLine("music: " + (music == null ? "none" : music.clip.name));
-		}
-
-		static IEnumerable<T> Components<T>(GameObject g)
-		{
-			T c = g.GetComponent<T>();
-			if (c != null) yield return c;
 		}
 
 		void Describe(GameObject g, int depth, bool onScreenOnly)

@@ -30,7 +30,21 @@ namespace Host
 		/// <summary>An object that shows a sprite; with a collider of the sprite's size when tappable.</summary>
 		public static GameObject Spr(string name, Transform parent, float x, float y, string sprite, float width = 100, float height = 100, bool collider = false, int order = 0)
 		{
-			GameObject g = Obj(name, parent, x, y);
+			return Show(Obj(name, parent, x, y), sprite, width, height, collider, order);
+		}
+
+		/// <summary>A prefab that shows a sprite (and can be tapped), with what else it carries.</summary>
+		public static GameObject SprPrefab(string name, string sprite, float width, float height, int order, Action<GameObject> build = null, bool collider = false)
+		{
+			return Prefab(name, g =>
+			{
+				Show(g, sprite, width, height, collider, order);
+				build?.Invoke(g);
+			});
+		}
+
+		static GameObject Show(GameObject g, string sprite, float width, float height, bool collider, int order)
+		{
 			SpriteRenderer r = g.AddComponent<SpriteRenderer>();
 			r.sprite = Art(sprite, width, height);
 			r.sortingOrder = order;

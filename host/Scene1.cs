@@ -22,6 +22,7 @@ namespace Host
 		GomiCreateManager gomi;
 		DagashiManager dagashi;
 		OptionManager option;
+		TimeManager timeManager;
 		TitleManager title;
 		ExecManager exec, execWeek, execGomi, execOmoide, execAd;
 		readonly BoxGacha[] boxes = new BoxGacha[7];
@@ -59,7 +60,7 @@ namespace Host
 		void Managers()
 		{
 			const int Day = 24 * 60 * 60, Years = 3650 * Day;
-			Add<TimeManager>(Obj("TimeManager"), t => t.timeSpeeMode = options.Speed);	// its speed is set before the load catches up
+			timeManager = Add<TimeManager>(Obj("TimeManager"), t => t.timeSpeeMode = options.Speed);	// its speed is set before the load catches up
 			gameManager = Add<GameManager>(Obj("GameManager"));
 			exec = Add<ExecManager>(Obj("ExecManager"), e =>
 			{

@@ -7,9 +7,9 @@ namespace Host
 	/// <summary>The shop floor: the two rooms, the customers, coins, sweets, trash, the SIIRE window, the fever banner.</summary>
 	partial class Scene1
 	{
-		/// <summary>Coins as the game instantiates them: a money coin, a gacha coin, and the bursts of each (TV presents).</summary>
-		GameObject coin, gatyaCoin, moneyCoinBurst, gatyaCoinBurst;
-
+		/// <summary>Coins as the game instantiates them: a money coin, a gacha coin, and the bursts of each (TV presents); the
+		/// flash of what arrives (coins, goods, memories).</summary>
+		GameObject coin, gatyaCoin, moneyCoinBurst, gatyaCoinBurst, effect;
 
 		partial void BuildShopFloor()
 		{
@@ -40,21 +40,13 @@ namespace Host
 		/// <summary>Money and gacha coins: they hop, fly to the counter, then add their value with a flash.</summary>
 		void Coins()
 		{
-			GameObject effect = Prefab("Effect", e =>
+			effect = Prefab("Effect", e =>
 			{
 				e.AddComponent<SpriteRenderer>().sortingOrder = 500;
 				e.AddComponent<Effect>();
 			});
-			coin = Prefab("coin", c =>
-			{
-				c.AddComponent<SpriteRenderer>().sprite = Art("coin", 40, 40);
-				Add<Coin>(c, k => k.effectObj = effect);
-			});
-			gatyaCoin = Prefab("gatya_coin", c =>
-			{
-				c.AddComponent<SpriteRenderer>().sprite = Art("gatya_coin", 40, 40);
-				Add<Coin>(c, k => { k.effectObj = effect; k.oneCoinMoney = 1; k.isGatyaCoin = true; });
-			});
+			coin = SprPrefab("coin", "coin", 40, 40, 0, c => Add<Coin>(c, k => k.effectObj = effect));
+			gatyaCoin = SprPrefab("gatya_coin", "gatya_coin", 40, 40, 0, c => Add<Coin>(c, k => { k.effectObj = effect; k.oneCoinMoney = 1; k.isGatyaCoin = true; }));
 			moneyCoinBurst = Prefab("MoneyCoinGenerate", g => Add<MoneyCoinGenerate>(g, m => m.createObj = coin));
 			gatyaCoinBurst = Prefab("GatyaCoinGenerate", g => Add<GatyaCoinGenerate>(g, m => m.createObj = gatyaCoin));
 		}

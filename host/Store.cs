@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Make;
@@ -62,10 +63,8 @@ namespace Host
 						Add<VipButtonGray>(gray, g => { g.image = Img(gray, "button_gray"); g.isVip = vip; });
 					}
 				});
-			GameObject vipOffer = Prefab("VipOfferWindow", w =>
+			GameObject vipOffer = SprPrefab("VipOfferWindow", "vip_offer_window", 520, 420, 100, w =>
 			{
-				w.AddComponent<SpriteRenderer>().sprite = Art("vip_offer_window", 520, 420);
-				w.GetComponent<SpriteRenderer>().sortingOrder = 100;
 				Answer("vip_offer_yes", w.transform, -110, -130, VipButton.BUTTONE_TYPE.YES, vipShop);
 				Answer("vip_offer_no", w.transform, 110, -130, VipButton.BUTTONE_TYPE.NO);
 			});
@@ -78,10 +77,8 @@ namespace Host
 			// and the removal of its parent, gives the review popup under the window back
 			GameObject Thanks(string name, string tier, bool endingPop)
 			{
-				return Prefab(name, w =>
+				return SprPrefab(name, "trophy_thanks_" + tier, 520, 600, 100, w =>
 				{
-					w.AddComponent<SpriteRenderer>().sprite = Art("trophy_thanks_" + tier, 520, 600);
-					w.GetComponent<SpriteRenderer>().sortingOrder = 100;
 					Answer("trophy_thanks_close", w.transform, 0, -220, VipButton.BUTTONE_TYPE.NO);
 					if (endingPop) Add<VipButton>(Obj("review_buttons_on", Obj("review_buttons_on", w.transform).transform), b => b.isEndingPop = true);
 				});
@@ -97,10 +94,8 @@ namespace Host
 			Vector2[] trophyAt = { new Vector2(-170, 60), new Vector2(0, 60), new Vector2(170, 60), new Vector2(0, -280) };
 			GameObject trophyWindow = Menu("VipTrophyWindow", false, false, trophyButtons, trophyMethods, trophyAt);
 			GameObject trophyWindow1 = Menu("VipTrophyWindow1", false, true, trophyButtons, trophyMethods, trophyAt);
-			GameObject trophyOffer = Prefab("TrophyOfferWindow", w =>
+			GameObject trophyOffer = SprPrefab("TrophyOfferWindow", "trophy_offer_window", 520, 420, 100, w =>
 			{
-				w.AddComponent<SpriteRenderer>().sprite = Art("trophy_offer_window", 520, 420);
-				w.GetComponent<SpriteRenderer>().sortingOrder = 100;
 				Answer("trophy_offer_yes", w.transform, -110, -130, VipButton.BUTTONE_TYPE.YES, trophyWindow);
 				Answer("trophy_offer_no", w.transform, 110, -130, VipButton.BUTTONE_TYPE.NO);
 			});
@@ -150,10 +145,8 @@ namespace Host
 					else Add<MoneyCoinGenerate>(g, p => { p.createObj = coin; p.createMin = min; p.createMax = max; });
 				});
 			}
-			GameObject adTv = Prefab("AdTvWindow", w =>
+			GameObject adTv = SprPrefab("AdTvWindow", "tv_ad_bg0", 560, 640, 100, w =>
 			{
-				w.AddComponent<SpriteRenderer>().sprite = Art("tv_ad_bg0", 560, 640);
-				w.GetComponent<SpriteRenderer>().sortingOrder = 100;
 				// watch: two listeners, the ad network's video (its reward callback gives the present), then the window closes
 				GameObject watch = Ui("tv_watch_button", w.transform, 0, -200, 260, 90);
 				Img(watch, "tv_watch_button");
@@ -161,7 +154,6 @@ namespace Host
 				Click(watch, Add<VipButton>(watch, b => b.type = VipButton.BUTTONE_TYPE.NO), "MenuCloseTap");
 				Answer("tv_close_button", w.transform, 220, 270, VipButton.BUTTONE_TYPE.NO);
 			});
-			string speed = options.Speed.ToString();
 			int[] charaIds = { 0, 4, 9, 15, 22 }, weights = { 1, 4, 3, 2, 1 };
 			int[][] rewardWeights = { new[] { 60, 30, 10 }, new[] { 50, 40, 10 }, new[] { 40, 40, 20 }, new[] { 30, 50, 20 }, new[] { 20, 50, 30 } };
 			GameObject tv = Spr("TvTapPoint", cam, -400, 353.5f, "tv_chara0", 100, 100, true, 50);
@@ -189,15 +181,13 @@ namespace Host
 					};
 				}
 				t.adSpriteBg = Arts("tv_ad_bg", 5, 560, 640);
-				// the TV's own test speed-up, as TimeManager's: x1 = 1, xNmin = N minutes a second
-				t.timeSpeed = speed == "x1" ? 1 : 60 * int.Parse(speed.Substring(1, speed.Length - 4));
+				// the TV's own test speed-up, as TimeManager's
+				t.timeSpeed = (float)timeManager.GetTimeSpeed();
 			});
 
 			// ---- sharing: the camera icon and its share window; the title's share icons
-			GameObject snsWindow = Prefab("SnsWindow", w =>
+			GameObject snsWindow = SprPrefab("SnsWindow", "sns_window", 520, 400, 100, w =>
 			{
-				w.AddComponent<SpriteRenderer>().sprite = Art("sns_window", 520, 400);
-				w.GetComponent<SpriteRenderer>().sortingOrder = 100;
 				SnsIcon.BUTTON_TYPE[] types = { SnsIcon.BUTTON_TYPE.FACE_BOOK, SnsIcon.BUTTON_TYPE.LINE, SnsIcon.BUTTON_TYPE.TWITTER };
 				string[] names = { "sns_facebook", "sns_line", "sns_twitter" };
 				for (int i = 0; i < 3; i++)
@@ -215,10 +205,7 @@ namespace Host
 			});
 			GameObject camera = Spr("camera_icon", cam, -110, 467.5f, "camera_icon", 80, 80, true, 50);
 			Add<CameraIcon>(camera, c => c.snsWindowObj = snsWindow);
-			GameObject[] hide = new GameObject[iconManager.hideObj.Length + 1];
-			iconManager.hideObj.CopyTo(hide, 0);
-			hide[hide.Length - 1] = camera;
-			iconManager.hideObj = hide;
+			iconManager.hideObj = iconManager.hideObj.Append(camera).ToArray();
 
 			TitleIcon.ICON_TYPE[] titleTypes = { TitleIcon.ICON_TYPE.LINE, TitleIcon.ICON_TYPE.TWITTER, TitleIcon.ICON_TYPE.FACEBOOK, TitleIcon.ICON_TYPE.Appli };
 			string[] titleNames = { "title_line", "title_twitter", "title_facebook", "title_appli" };

@@ -4,6 +4,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+using static Tests.Play;
+
 namespace Tests
 {
 	/// <summary>The collecting side: goods, memories, letters, the collection book, the gacha, the shop expansion and
@@ -13,7 +15,7 @@ namespace Tests
 		/// <summary>A save past the help, with these lines ("key value", all ints) besides.</summary>
 		static string[] Save(params string[] lines)
 		{
-			return new[] { "i\tHelp\t1" }.Concat(lines.Select(l => "i\t" + l.Replace(' ', '\t'))).ToArray();
+			return new[] { Help }.Concat(lines.Select(l => "i\t" + l.Replace(' ', '\t'))).ToArray();
 		}
 
 		/// <summary>What a customer's tap does to the collection (Hanatare.cs:271-272): one more tap, then the goods check.</summary>
@@ -24,8 +26,6 @@ namespace Tests
 		}
 
 		static bool Owned(int id) { return GameObject.Find("ZukanManager").GetComponent<ZukanManager>().IsGet(id); }
-
-		static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
 
 		[Fact]
 		public void J12_TappingACustomerEnoughPopsOutItsGoodsIntoTheBook()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Host;
 using Xunit;
 
@@ -11,6 +12,12 @@ namespace Tests
 	/// <summary>A player at the start (host/): runs the game with a prefs file of its own and types commands.</summary>
 	sealed class Play : IDisposable
 	{
+		/// <summary>A save line of a player past the help of the first start.</summary>
+		public const string Help = "i\tHelp\t1";
+
+		/// <summary>How often a text shows something.</summary>
+		public static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
+
 		readonly StringWriter output = new StringWriter();
 		int read;
 		public readonly string Prefs;

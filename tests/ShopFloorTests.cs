@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+using static Tests.Play;
+
 namespace Tests
 {
 	/// <summary>The shop floor: menus, stocking, selling, customers, coins, withering, trash, days, rooms, fever, notifications
@@ -14,7 +16,7 @@ namespace Tests
 	public class ShopFloorTests
 	{
 		/// <summary>A save past the help, with what a test adds.</summary>
-		static string[] Saved(params string[] lines) { return new[] { "i\tHelp\t1", "i\tnowDay\t0", "i\tnowMoney\t100000" }.Concat(lines).ToArray(); }
+		static string[] Saved(params string[] lines) { return new[] { Help, "i\tnowDay\t0", "i\tnowMoney\t100000" }.Concat(lines).ToArray(); }
 
 		/// <summary>A saved timer (ExecManager) of a stock type, started some real seconds ago.</summary>
 		static string[] Timer(string name, int id, double startedAgo, float nextSec, double endedAgo = -1)
@@ -61,7 +63,6 @@ namespace Tests
 		}
 
 		static int X(string look) { return int.Parse(Regex.Match(look, @"\((-?\d+), ").Groups[1].Value); }
-		static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
 
 		/// <summary>How many sweets on the shelves show this (e.g. a fading or gone "alpha=").</summary>
 		static int Sweets(string text, string what) { return Regex.Matches(text, @"(?m)^\s*dagashi\d+ .*" + Regex.Escape(what)).Count; }

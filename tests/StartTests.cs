@@ -1,6 +1,8 @@
 using System.IO;
 using Xunit;
 
+using static Tests.Play;
+
 namespace Tests
 {
 	/// <summary>The start: splash, title, help, save and load, back key, ads (J1-J4, J29, J30).</summary>
@@ -19,7 +21,7 @@ namespace Tests
 		[Fact]
 		public void TitleFadesTheLogoPlaysMusicAndATapStartsTheGame()
 		{
-			using Play play = Play.From(new[] { "i\tHelp\t1" });
+			using Play play = Play.From(new[] { Help });
 			string faded = play.Do("wait 2.5", "look");
 			Assert.Contains("music MAIN", faded);
 			Assert.DoesNotContain("pririmex_logo", faded);
@@ -33,9 +35,9 @@ namespace Tests
 		[Fact]
 		public void TapTapButtonOpensItsAddressOnlyWithTheChannelFlag()
 		{
-			using Play plain = Play.From(new[] { "i\tHelp\t1" });
+			using Play plain = Play.From(new[] { Help });
 			Assert.DoesNotContain("open https://www.taptap.com/app/134478", plain.Do("wait 2.5", "tap TapTapButton"));
-			using Play channel = Play.From(new[] { "i\tHelp\t1" }, "--taptap");
+			using Play channel = Play.From(new[] { Help }, "--taptap");
 			string shown = channel.Do("wait 2.5", "tap TapTapButton", "look");
 			Assert.Contains("open https://www.taptap.com/app/134478", shown);
 			Assert.Contains("title_logo", shown);
@@ -60,7 +62,7 @@ namespace Tests
 		[Fact]
 		public void ProgressIsSavedEveryThreeSecondsAndComesBack()
 		{
-			using Play play = Play.From(new[] { "i\tHelp\t1", "i\tnowDay\t3", "i\tnowMoney\t1234", "i\tgatyaCoin\t7", "i\tshopTbl0\t2" });
+			using Play play = Play.From(new[] { Help, "i\tnowDay\t3", "i\tnowMoney\t1234", "i\tgatyaCoin\t7", "i\tshopTbl0\t2" });
 			play.ToMain();
 			string shown = play.Do("look");
 			Assert.Contains("text=\"1234\"", shown);
@@ -80,7 +82,7 @@ namespace Tests
 		[Fact]
 		public void BackKeyAsksBeforeQuittingAndDoesNothingOnTheTitle()
 		{
-			using Play play = Play.From(new[] { "i\tHelp\t1" });
+			using Play play = Play.From(new[] { Help });
 			Assert.DoesNotContain("back_key_yes", play.Do("key escape", "look"));
 			play.ToMain();
 			Assert.Contains("back_key_yes", play.Do("key escape", "look"));
@@ -92,7 +94,7 @@ namespace Tests
 		[Fact]
 		public void BackKeyRunsTheChannelSdkExitWhenItHasOne()
 		{
-			using Play play = Play.From(new[] { "i\tHelp\t1" }, "--sdk-exit");
+			using Play play = Play.From(new[] { Help }, "--sdk-exit");
 			play.ToMain();
 			string shown = play.Do("key escape");
 			Assert.Contains("TalkingDataGA: SDK exit", shown);

@@ -4,13 +4,14 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
+using static Tests.Play;
+
 namespace Tests
 {
 	/// <summary>The store and social side: TV ads, VIP and no ads, trophies, restore, review, sharing, languages
 	/// (J22, J24-J28, J31, and the J4 keys of the store).</summary>
 	public class StoreTests
 	{
-		const string Help = "i\tHelp\t1";
 		// the ending letter (98) read: the zukan's save with its NEW mark tapped
 		static readonly string[] Ended = { Help, "i\tisCreateNewMark0\t0", "i\tisTapNewMark98\t1" };
 
