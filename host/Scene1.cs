@@ -166,10 +166,11 @@ namespace Host
 			Transform cam = cameraObj.transform;
 
 			Icon.ICON_TYPE[] menu = { Icon.ICON_TYPE.SHIIRE, Icon.ICON_TYPE.SHOP, Icon.ICON_TYPE.ZUKAN, Icon.ICON_TYPE.GATYA };
+			// the book (main_icon03) stands where goods and memories fly and its NEW badge goes (Goods.cs, Omoide.cs, ZukanDetailManager.cs)
 			for (int i = 0; i < 4; i++)
 			{
 				Icon.ICON_TYPE type = menu[i];
-				Add<Icon>(Spr("main_icon0" + (i + 1), cam, -240 + 160 * i, -500, "main_icon0" + (i + 1), 140, 120, true, 50), c => c.iconType = type);
+				Add<Icon>(Spr("main_icon0" + (i + 1), cam, i == 2 ? 228 : -240 + 160 * i, i == 2 ? -361 : -500, "main_icon0" + (i + 1), 140, 120, true, 50), c => c.iconType = type);
 			}
 			GameObject right = Spr("top_ui_button01", cam, -208.5f, 467.5f, "top_ui_button01", 90, 90, true, 50);
 			Add<Icon>(right, c => c.iconType = Icon.ICON_TYPE.MOVE_A);
@@ -177,7 +178,7 @@ namespace Host
 			Add<Icon>(left, c => c.iconType = Icon.ICON_TYPE.MOVE_B);
 			left.GetComponent<SpriteRenderer>().enabled = false;
 			left.GetComponent<BoxCollider2D>().enabled = false;
-			GameObject day = Spr("top_ui_info01", cam, 40, 467.5f, "days", 160, 70, false, 50);
+			GameObject day = Spr("top_ui_info01", cam, 90, 533, "days", 160, 70, false, 50);
 			Add<Days>(day, d => d.daysSprite = Arts("days", 7, 160, 70));
 			GameObject optionIcon = Spr("top_ui_option01", cam, 250, 467.5f, "option_icon", 90, 90, true, 50);
 			Add<Icon>(optionIcon, c => c.iconType = Icon.ICON_TYPE.OPTION);
@@ -186,10 +187,11 @@ namespace Host
 			black.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
 
 			canvas = Ui("2DCanvas", cam, 0, 0, Camera.Width, Camera.Height);
-			GameObject money = Ui("NowMoney", canvas.transform, -150, 520, 240, 50);
+			// the counters stand where the coins fly (Coin.cs)
+			GameObject money = Ui("NowMoney", canvas.transform, -73.5f, 535.5f, 160, 44);
 			Txt(money, "0");
 			Add<NowMoney>(money);
-			GameObject coins = Ui("NowGatyaMoney", canvas.transform, 150, 520, 200, 50);
+			GameObject coins = Ui("NowGatyaMoney", canvas.transform, -73, 489, 160, 44);
 			Txt(coins, "0");
 			Add<NowMoney>(coins, n => n.isGatyaMoney = true);
 			GameObject gauge = Ui("ShiireGauge", canvas.transform, 0, 400, 400, 30);
@@ -209,8 +211,8 @@ namespace Host
 				m.moneyTextObj = money;
 				m.gatyaCoinTextObj = coins;
 				m.moveIconObj = new[] { right, left };
-				m.baseMoneyPosition = new[] { new Vector2(-150, 520), new Vector2(0, 300) };
-				m.baseGatyaCoinPosition = new[] { new Vector2(150, 520), new Vector2(0, 300) };
+				m.baseMoneyPosition = new[] { new Vector2(-73.5f, 535.5f), new Vector2(0, 300) };
+				m.baseGatyaCoinPosition = new[] { new Vector2(-73, 489), new Vector2(0, 300) };
 			});
 
 			gameManager.backKeyObj = Prefab("BackKeyWindow", w =>

@@ -203,7 +203,7 @@ namespace Host
 				}
 				Spr("sns_close", w.transform, 210, 150, "sns_close", 70, 70, true, 110).AddComponent<CameraCloseButton>();
 			});
-			GameObject camera = Spr("camera_icon", cam, -110, 467.5f, "camera_icon", 80, 80, true, 50);
+			GameObject camera = Spr("camera_icon", cam, 50, 457.5f, "camera_icon", 80, 80, true, 50);
 			Add<CameraIcon>(camera, c => c.snsWindowObj = snsWindow);
 			iconManager.hideObj = iconManager.hideObj.Append(camera).ToArray();
 

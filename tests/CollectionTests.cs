@@ -38,7 +38,8 @@ namespace Tests
 			Assert.Contains("sprite=zukan27", shown);
 			Assert.Contains("notice_zukan(Clone)", shown);
 			Assert.Contains("sound NOTICE", shown);
-			Assert.Contains("new_mark(Clone)", play.Do("look main_icon03"));
+			// the book stands where the goods fly (Goods.cs) and its NEW badge sits on its corner (ZukanDetailManager.cs)
+			Assert.Matches(@"main_icon03 \(228, -361\) .*\r?\n *new_mark\(Clone\) \(279, -313\)", play.Do("look main_icon03"));
 			string book = play.Do("tap main_icon03", "tap zukan_jump_goods", "wait 2", "look");
 			Assert.Contains("zukan_obj27 (-180, 220) sprite=zukan27 collider=on", book);
 			Assert.Contains("zukan_obj28 (0, 220) sprite=zukan28 black", book);
@@ -95,7 +96,7 @@ namespace Tests
 			Assert.Matches("zukan_obj0 [^\n]*\n *new_mark\\(Clone\\)", first.Replace("\r", ""));
 			string detail = play.Do("tap zukan_obj0", "look");
 			Assert.Contains("text=\"はなたれ\"", detail);
-			Assert.Contains("zukan_explanation_text (0, -80) text=\"zukan_explanation_0\"", detail);
+			Assert.Contains("zukan_explanation_text (0, -80) text=\"お客さん 1 の説明（仮）\"", detail);
 			string closed = play.Do("tap cmn_button01", "look");
 			Assert.DoesNotContain("new_mark(Clone)", closed);
 			Assert.Contains("zukan_category_new_gaki (-211, 410) sprite=new_mark hidden", closed);
@@ -103,7 +104,7 @@ namespace Tests
 			Assert.Contains("zukan_obj9 (-180, 220)", play.Do("wait 2", "look"));
 			Assert.Contains("zukan_obj72 (-180, 220)", play.Do("tap cmn_scrollbar01", "wait 2", "look"));
 			string prize = play.Do("tap zukan_jump_gatya", "wait 2", "tap zukan_obj99", "look");
-			Assert.Contains("text=\"zukan_name_99\"", prize);
+			Assert.Contains("text=\"ガチャ景品 1\"", prize);
 			Assert.Contains("zukan_star1 (-60, 80) sprite=cmn_star01", prize);
 			Assert.Contains("zukan_star2 (0, 80) sprite=cmn_star02", prize);
 			Assert.Contains("zukan_info01 (-120, -250) sprite=gacha_day0", prize);
@@ -273,7 +274,7 @@ namespace Tests
 			play.ToMain();
 			Assert.DoesNotContain("gatya_coin", play.Do("tap omoide_point0", "look"));
 			Assert.Equal(2, Count(play.Do("tap omoide_point1", "look"), "gatya_coin(Clone)"));
-			Assert.Contains("NowGatyaMoney (150, 520) text=\"2\"", play.Do("wait 4", "look"));
+			Assert.Contains("NowGatyaMoney (-73, 489) text=\"2\"", play.Do("wait 4", "look"));
 		}
 
 		[Fact]

@@ -84,20 +84,21 @@ namespace Tests
 			using Play play = Play.From(Saved("i\tnowMoney\t1234", "i\tgatyaCoin\t56", "i\ttrashCreateCount\t1", "i\ttrashIndex0\t2"));
 			play.ToMain();
 			string floor = play.Do("look", "look Trash");
-			Assert.Contains("NowMoney (-150, 520) text=\"1234\"", floor);
-			Assert.Contains("NowGatyaMoney (150, 520) text=\"56\"", floor);
+			// the counters stand where the money and gacha coins fly (Coin.cs)
+			Assert.Contains("NowMoney (-74, 536) text=\"1234\"", floor);
+			Assert.Contains("NowGatyaMoney (-73, 489) text=\"56\"", floor);
 			Assert.Contains("sprite=gomi2 collider=on", floor);
 			string open = play.Do("tap main_icon01", "look", "look Trash");
 			Assert.Contains("sound BUTTON_OK", open);
 			Assert.Contains("shiire_window", open);
 			Assert.Contains("shiire_text (0, 360) text=", open);
 			Assert.Contains("NowMoney (0, 300) text=\"1234\"", open);
-			Assert.Contains("NowGatyaMoney (150, 520) text=\"56\" alpha=0.00", open);
+			Assert.Contains("NowGatyaMoney (-73, 489) text=\"56\" alpha=0.00", open);
 			Assert.Contains("sprite=gomi2 collider=off", open);
 			string closed = play.Do("tap main_icon01", "look", "look Trash");
 			Assert.Contains("sound BUTTON_CANSEL", closed);
 			Assert.DoesNotContain("shiire_", closed);
-			Assert.Contains("NowMoney (-150, 520) text=\"1234\"", closed);
+			Assert.Contains("NowMoney (-74, 536) text=\"1234\"", closed);
 			Assert.Contains("sprite=gomi2 collider=on", closed);
 		}
 
@@ -119,7 +120,7 @@ namespace Tests
 			Assert.Contains("shiire_icon0 (-200, 100)", play.Do("swipe cmn_scrollbar01 -220 0", "look shiire_icon0"));
 			string bought = play.Do("tap shiire_icon0", "look");
 			Assert.Contains("sound BUY", bought);
-			Assert.Contains("NowMoney (-150, 520) text=\"500\"", bought);
+			Assert.Contains("NowMoney (-74, 536) text=\"500\"", bought);
 			Assert.DoesNotContain("shiire_window", bought);
 			Assert.Matches(@"dagashi0 \(-240, 220\) sprite=dagashi0\r?\n", bought);
 			Assert.Contains("slider=3600/3600", bought);
@@ -165,7 +166,7 @@ namespace Tests
 			Assert.Contains("new_mark", tapped);
 			string paid = play.Do("wait 4.5", "look");
 			Assert.Equal(3, Count(paid, "sound MONEY"));
-			Assert.Contains("NowMoney (-150, 520) text=\"1300\"", paid);
+			Assert.Contains("NowMoney (-74, 536) text=\"1300\"", paid);
 			Assert.DoesNotContain("notice_zukan", paid);
 			Assert.Single(Kids(paid));
 			string again = play.Do("tap Hanatare(Clone)", "wait 0.5");
@@ -258,7 +259,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J5_PauseSetsTheNotificationForTheTimeLeftAndResumeCancelsIt()
+		public void J5_PauseSetsTheNotificationForTheTimeLeftUnlessPushIsOffAndResumeCancelsIt()
 		{
 			using Play play = Play.From(Saved());
 			play.ToMain();
@@ -267,6 +268,11 @@ namespace Tests
 			play.Do("tap main_icon01", "tap shiire_icon0");
 			Assert.Contains("localNotification: type 0 in 3600 s", play.Do("pause"));
 			Assert.Contains("localNotification: cancelled", play.Do("resume"));
+			string quiet = play.Do("tap top_ui_option01", "tap option_button03", "tap Back_Button01", "pause");
+			Assert.DoesNotContain("localNotification: type", quiet);
+			Assert.Contains("localNotification: cancelled", play.Do("resume"));
+			play.Do("quit");
+			Assert.Contains("i\tisPush\t0", File.ReadAllText(play.Prefs));
 		}
 
 		[Fact]

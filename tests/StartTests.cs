@@ -53,7 +53,7 @@ namespace Tests
 			play.ToMain();
 			string hud = play.Do("look");
 			Assert.DoesNotContain("help_page", hud);
-			Assert.Contains("NowMoney (-150, 520) text=\"100000\"\n", hud.Replace("\r", ""));
+			Assert.Contains("NowMoney (-74, 536) text=\"100000\"\n", hud.Replace("\r", ""));
 			play.Do("quit");
 			play.Start();
 			Assert.DoesNotContain("help_page", play.Do("wait 2.5", "tap TitleManager", "wait 0.5", "look"));

@@ -202,12 +202,13 @@ namespace Tests
 		[Fact]
 		public void LanguageGivesTheBookItsTextsAndTheirFont()
 		{
-			foreach ((string language, string name) in new[] { ("JPN", "ゴリ"), ("CHN", "大猩猩") })
+			foreach ((string language, string name, string explanation) in new[] { ("JPN", "ゴリ", "お客さん 2 の説明（仮）"), ("CHN", "大猩猩", "顾客 2 的说明（暂定）") })
 			{
 				using Play play = Play.From(new[] { Help, "i\tisGet0\t0", "i\tisGet1\t1" }, "--language", language);
 				play.ToMain();
 				string text = play.Do("tap main_icon03", "wait 1", "tap zukan_obj1", "look ZukanTextGrp");
 				Assert.Contains("zukan_name_text (0, 40) text=\"" + name + "\" font=font_" + language, text);
+				Assert.Contains("text=\"" + explanation + "\" font=font_" + language, text);
 			}
 		}
 
@@ -281,7 +282,7 @@ namespace Tests
 				int coins = Count("gatya_coin(Clone)");
 				if (vip) Assert.InRange(coins, 40, 78);
 				else Assert.InRange(coins, 20, 39);
-				if (vip) Assert.Contains("NowGatyaMoney (150, 520) text=\"" + (50000 + coins) + "\"", play.Do("wait 5", "look 2DCanvas"));
+				if (vip) Assert.Contains("NowGatyaMoney (-73, 489) text=\"" + (50000 + coins) + "\"", play.Do("wait 5", "look 2DCanvas"));
 			}
 		}
 

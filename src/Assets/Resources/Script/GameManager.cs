@@ -306,7 +306,9 @@ public class GameManager : MonoBehaviour {
 			}
 			Debug.Log( "notificationType : " + notificationType );
 			Debug.Log( "notificationTime : " + notificationTime );
-			localNotificationScript.addLocalNotification( notificationType, (int)notificationTime );
+			if( GameObject.Find( "OptionManager" ).GetComponent<OptionManager>().GetIsPush() ){
+				localNotificationScript.addLocalNotification( notificationType, (int)notificationTime );
+			}
 		}
 	}
 
