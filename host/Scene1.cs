@@ -167,10 +167,11 @@ namespace Host
 
 			Icon.ICON_TYPE[] menu = { Icon.ICON_TYPE.SHIIRE, Icon.ICON_TYPE.SHOP, Icon.ICON_TYPE.ZUKAN, Icon.ICON_TYPE.GATYA };
 			// the book (main_icon03) stands where goods and memories fly and its NEW badge goes (Goods.cs, Omoide.cs, ZukanDetailManager.cs)
+			Vector2[] menuAt = { new Vector2(-240, -500), new Vector2(-80, -500), new Vector2(228, -361), new Vector2(240, -500) };
 			for (int i = 0; i < 4; i++)
 			{
 				Icon.ICON_TYPE type = menu[i];
-				Add<Icon>(Spr("main_icon0" + (i + 1), cam, i == 2 ? 228 : -240 + 160 * i, i == 2 ? -361 : -500, "main_icon0" + (i + 1), 140, 120, true, 50), c => c.iconType = type);
+				Add<Icon>(Spr("main_icon0" + (i + 1), cam, menuAt[i].x, menuAt[i].y, "main_icon0" + (i + 1), 140, 120, true, 50), c => c.iconType = type);
 			}
 			GameObject right = Spr("top_ui_button01", cam, -208.5f, 467.5f, "top_ui_button01", 90, 90, true, 50);
 			Add<Icon>(right, c => c.iconType = Icon.ICON_TYPE.MOVE_A);
@@ -211,8 +212,8 @@ namespace Host
 				m.moneyTextObj = money;
 				m.gatyaCoinTextObj = coins;
 				m.moveIconObj = new[] { right, left };
-				m.baseMoneyPosition = new[] { new Vector2(-73.5f, 535.5f), new Vector2(0, 300) };
-				m.baseGatyaCoinPosition = new[] { new Vector2(-73, 489), new Vector2(0, 300) };
+				m.baseMoneyPosition = new[] { (Vector2)money.transform.localPosition, new Vector2(0, 300) };
+				m.baseGatyaCoinPosition = new[] { (Vector2)coins.transform.localPosition, new Vector2(0, 300) };
 			});
 
 			gameManager.backKeyObj = Prefab("BackKeyWindow", w =>

@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour {
 			}
 			Debug.Log( "notificationType : " + notificationType );
 			Debug.Log( "notificationTime : " + notificationTime );
-			if( GameObject.Find( "OptionManager" ).GetComponent<OptionManager>().GetIsPush() ){
+			if( optionManager.GetComponent<OptionManager>().GetIsPush() ){
 				localNotificationScript.addLocalNotification( notificationType, (int)notificationTime );
 			}
 		}
