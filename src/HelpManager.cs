@@ -154,7 +154,6 @@ public class HelpManager : MonoBehaviour
             if (Mathf.Abs(touchPosition.x - touchStartPosition.x) < 60.0f)
             {
                 isSwipe = false;
-                touchStartPosition = touchPosition;
             }
             else
             {

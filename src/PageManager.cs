@@ -141,6 +141,7 @@ public class PageManager : MonoBehaviour
         {
             //touchStartPositionにtouchPotionの地点を入れる
             touchStartPosition = touchPosition;
+            hitObjData = null;
 
             //図鑑のアイコンを持ってきて保存させておく
             Collider2D[] hitCol = Physics2D.OverlapPointAll(touchPosition);
@@ -173,7 +174,6 @@ public class PageManager : MonoBehaviour
             if (Mathf.Abs(touchPosition.x - touchStartPosition.x) < 60.0f)
             {
                 isSwipe = false;
-                touchStartPosition = touchPosition;
             }
             else
             {

@@ -157,6 +157,11 @@ namespace Tests
 			string stock = play.Do("tap main_icon02", "tap main_icon01", "look MenuWindow");
 			Assert.Contains("color_down1 (0, 100) sprite=color_down hidden", stock);
 			Assert.Contains("color_down2 (200, 100) sprite=color_down\n", stock.Replace("\r", ""));
+			// the coins of a tapped customer land while the window is open: the shop is no longer dimmed
+			using Play poor = Play.From(Save("nowDay 0", "nowMoney 800", "leftGakiCount 1", "rightGakiCount 0", "myId0 0", "isLeft0 1", "isKare0 0"));
+			poor.ToMain();
+			Assert.Contains("shop_dim0 (0, -120) sprite=shop_dim\n", poor.Do("tap Hanatare(Clone)", "tap main_icon02", "look").Replace("\r", ""));
+			Assert.Contains("shop_dim0 (0, -120) sprite=shop_dim hidden", poor.Do("wait 4.5", "look"));
 		}
 
 		[Fact]

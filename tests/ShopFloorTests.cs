@@ -132,10 +132,12 @@ namespace Tests
 			using Play play = Play.From(Saved("i\tnowMoney\t5000", "i\tshopTbl0\t2"), "--speed", "x60min");
 			play.ToMain();
 			Assert.Contains("sound BUY", play.Do("tap main_icon01", "tap shiire_icon1"));
+			// past half of the two hours (x60min: a real second is an hour), a sweet gone each tenth; the gauge shows whole seconds
 			string half = play.Do("wait 1.3", "look ShiireGauge", "look DagashiManager");
-			Assert.Contains("slider=3600/7200", half);
+			int left = Gauge(half);
+			Assert.InRange(left, 1, 3599);
 			Assert.Contains("image=gauge_fill1", half);
-			Assert.Equal(5, Sweets(half, "alpha="));
+			Assert.InRange(Sweets(half, "alpha="), (7199 - left) / 720, (7201 - left) / 720);
 			Assert.Contains("dagashi4 (240, 220) sprite=dagashi4 alpha=", half);
 			string sold = play.Do("wait 1", "look ShiireGauge", "look DagashiManager");
 			Assert.Contains("slider=0/10", sold);
@@ -266,7 +268,7 @@ namespace Tests
 			Assert.Contains("localNotification: type 1 in 64800 s", play.Do("pause"));
 			Assert.Contains("localNotification: cancelled", play.Do("resume"));
 			play.Do("tap main_icon01", "tap shiire_icon0");
-			Assert.Contains("localNotification: type 0 in 3600 s", play.Do("pause"));
+			Assert.Contains("localNotification: type 0 in 3599 s", play.Do("pause"));
 			Assert.Contains("localNotification: cancelled", play.Do("resume"));
 			string quiet = play.Do("tap top_ui_option01", "tap option_button03", "tap Back_Button01", "pause");
 			Assert.DoesNotContain("localNotification: type", quiet);
@@ -353,8 +355,8 @@ namespace Tests
 		[Fact]
 		public void WitheringComesAtFourteenHoursAndLeavesEachCustomerWhereItStands()
 		{
-			// the selling ended 4.3 real s ago: 12 game hours at x180min, 14 h at 5 s
-			using Play play = Play.From(Saved(Customers((1, false, false), (0, true, false))).Concat(Timer("ExecManager", 0, 4.7, 3900, 4.3)).ToArray(), "--speed", "x180min");
+			// the selling ended 4 real s ago: 12 game hours at x180min, 14 h at 4.67 s
+			using Play play = Play.From(Saved(Customers((1, false, false), (0, true, false))).Concat(Timer("ExecManager", 0, 4.4, 3900, 4)).ToArray(), "--speed", "x180min");
 			List<Seen> before = Kids(play.Do("wait 0.1", "look SetColliderGrp"));
 			Assert.All(before, k => Assert.StartsWith("zukan", k.Sprite));
 			List<Seen> after = Kids(play.Do("wait 1.2", "look SetColliderGrp"));

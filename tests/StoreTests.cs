@@ -157,6 +157,10 @@ namespace Tests
 			using Play again = Play.From(With(LastLetter, "i\tCreateReviewObj\t1"));
 			Ending(again);
 			Assert.Contains("no object ReviewPopWindow", again.Do("look ReviewPopWindow"));
+			// and the letter closes with its ending, back to the floor
+			string floor = again.Do("look DetailWindowData", "look top_ui_option01");
+			Assert.Contains("no object DetailWindowData", floor);
+			Assert.Contains("top_ui_option01 (250, 468) sprite=option_icon collider=on", floor);
 
 			// a player with a trophy gets the review without the offer
 			using Play donor = Play.From(With(LastLetter, "i\ttrophyState\t1"));

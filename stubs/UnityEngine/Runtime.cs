@@ -1,5 +1,6 @@
-// Stand-in for Unity's runtime services: Time, Input, Debug, Application, PlayerPrefs (kept in a file) and
-// SceneManager. The host sets what the device would (pointer, keys, platform, network) through Engine.
+// Stand-in for Unity's runtime services: Time, Input, Debug, Application, PlayerPrefs (kept in a file), Resources
+// (text files in Resources/ beside the program) and SceneManager. The host sets what the device would (pointer,
+// keys, platform, network) through Engine.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -110,6 +111,22 @@ namespace UnityEngine
 		public static float GetFloat(string key) { return values.TryGetValue(key, out object v) && v is float f ? f : 0f; }
 		public static string GetString(string key) { return values.TryGetValue(key, out object v) && v is string s ? s : ""; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
+	}
+
+	public sealed class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		/// <summary>A text asset of Assets/Resources, as the build copies it beside the program; null when there is none.</summary>
+		public static T Load<T>(string path) where T : Object
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+			if (typeof(T) != typeof(TextAsset) || !File.Exists(file)) return null;
+			return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } as T;
+		}
 	}
 }
 

@@ -58,6 +58,8 @@ public class VIP_Icon : MonoBehaviour {
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.BUTTON_OK);
 
 		time = 0.0f;
+		isGoal = false;
+		dispTime = 0.0f;
 		this.transform.localPosition = localInitPosition;
 	}
 

@@ -157,7 +157,7 @@ public class Scroll : MonoBehaviour
 	// タップの動きを関数にする
 	public float GetMoveRate()
 	{
-		return Mathf.Abs( (this.transform.localPosition.x + Mathf.Abs(scrollPositionMin)) / scrollRange);
+		return Mathf.Abs( (this.transform.localPosition.x - scrollPositionMin) / scrollRange);
 	}
 
 	// スクロールタップ状態の設定

@@ -63,6 +63,10 @@ public class ShopSetIcon : MonoBehaviour
 		{
 			colorDownObj.GetComponent<SpriteRenderer>().enabled = true;
 		}
+		else if (gameManagerScript.GetShopState(buttonType) == GameManager.SHOP_STATE.OPEN)
+		{
+			colorDownObj.GetComponent<SpriteRenderer>().enabled = false;
+		}
 	}
 
 	void OnMouseUpAsButton()

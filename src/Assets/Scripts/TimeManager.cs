@@ -73,7 +73,7 @@ public class TimeManager : MonoBehaviour {
 	{
 		AwakeTest();
 
-		double span = (to - start)/10000000;	// to-start 100ns単位で入っているので秒に
+		double span = (to - start)/10000000.0;	// to-start 100ns単位で入っているので秒に
 
 		return span*timeSpeed;
 	}
@@ -82,7 +82,7 @@ public class TimeManager : MonoBehaviour {
 	{
 		AwakeTest();
 		
-		double span = (DateTime.Now.Ticks - start)/10000000;	// to-start 100ns単位で入っているので秒に
+		double span = (DateTime.Now.Ticks - start)/10000000.0;	// to-start 100ns単位で入っているので秒に
 		
 		return span*timeSpeed;
 	}

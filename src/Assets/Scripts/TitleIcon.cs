@@ -108,7 +108,7 @@ public class TitleIcon : MonoBehaviour
 	// Appliの広告を押したら
 	public void TapAppli()
 	{
-		GameObject.Find ("postSNS").SendMessage ("ExecURL2", androidAddress);
+		GameObject.Find ("postSNS").SendMessage ("ExecURL2", Application.platform == RuntimePlatform.IPhonePlayer ? iphoneAddress : androidAddress);
 	}
 
 	public void TapLine()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 public class localizeManager : MonoBehaviour {
 
@@ -20,7 +19,7 @@ public class localizeManager : MonoBehaviour {
 	//localize.txtを読込む 1行 = key<TAB>JPN<TAB>CHN<TAB>KOR、#で始まる行はコメント
 	private static void LoadText () {
 		textTbl = new Dictionary<string, string[]> ();
-		foreach (string line in File.ReadAllLines (Path.Combine (AppContext.BaseDirectory, "localize.txt"))) {
+		foreach (string line in Resources.Load<TextAsset> ("localize").text.Split (new[] { "\r\n", "\n" }, StringSplitOptions.None)) {
 			if (line == "" || line.StartsWith ("#")) {
 				continue;
 			}

@@ -203,6 +203,7 @@ public class Icon : MonoBehaviour {
 	}
 
 	public void DeleteEndingSprite(){
+		bool isPopup = iconManagerScript.GetIsPopup();
 		if (PlayerPrefs.GetInt ("CreateReviewObj") == 1) {
 						if (GameObject.Find("PageManager") != null) {
 								GameObject.Find("PageManager").GetComponent<PageManager>().SetIsDetailWindow(false);
@@ -240,7 +241,7 @@ public class Icon : MonoBehaviour {
 			foreach(GameObject obj in letterObjectList){
 				obj.GetComponent<BoxCollider2D>().enabled = true;
 			}
-		}else if(iconManagerScript.GetIsPopup()){
+		}else if(isPopup){
 			if(iconManagerScript.GetNowOpenIcon() != IconManager.ICON_TYPE.GATYA){
 				GameObject.Find("IconManager").GetComponent<IconManager>().SetAlpha(false);
 			}
