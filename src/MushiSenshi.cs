@@ -93,7 +93,7 @@ MonoBehaviour {
         /*
          * カレー状態じゃない場合
          */
-        if (!isKare) {
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT) {
             UpdateNormalMove();
             newPosition += movePower * Time.deltaTime;
             transform.position = newPosition;

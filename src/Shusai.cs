@@ -80,7 +80,7 @@ public class Shusai : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		newPosition=this.transform.position;
-		if(isKare==false){
+		if(isKare==false && moveState!=CharaData.MOVE_STATE.GO_OUT){
 			UpdateNormalMove();
 			newPosition+=movePower*Time.deltaTime;
 			this.transform.position=newPosition;

@@ -93,7 +93,7 @@ public class Syatyo : MonoBehaviour {
 	void Update () {
 		newPosition=this.transform.position;	
 
-		if(isKare==false){
+		if(isKare==false && moveState!=CharaData.MOVE_STATE.GO_OUT){
 			UpdateNormalMove();
 			newPosition+=movePower*Time.deltaTime;
 			this.transform.position=newPosition;

@@ -147,7 +147,7 @@ public class Syougakusei : MonoBehaviour
     {
         newPosition = transform.position;
 
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
             newPosition += movePower * Time.deltaTime;

@@ -107,7 +107,7 @@ public class Taisho : MonoBehaviour
     {
         newPosition = transform.position;
 
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
             newPosition += movePower * Time.deltaTime;

@@ -384,6 +384,9 @@ public class CharaCreateManager : MonoBehaviour {
             if(leftGakiCount != leftNum || rightGakiCount != rightNum) {
                 if (leftGakiCount < 0) {
                     leftGakiCount = 0;
+                    foreach (GameObject gaki in GameObject.FindGameObjectsWithTag("Gaki")) {//読込み済みは作り直す
+                        Destroy(gaki);
+                    }
                     if(rightGakiCount > 0) {
                         for (int i = 0; i < rightGakiCount; i++) {
                             GameObject newGakiObject = Instantiate(createGakiObj[PlayerPrefs.GetInt("myId" + i.ToString())]);
@@ -400,6 +403,9 @@ public class CharaCreateManager : MonoBehaviour {
                     }
                 } else if (rightGakiCount < 0) {
                     rightGakiCount = 0;
+                    foreach (GameObject gaki in GameObject.FindGameObjectsWithTag("Gaki")) {//読込み済みは作り直す
+                        Destroy(gaki);
+                    }
                     if (leftGakiCount > 0) {
                         for (int i = 0; i < leftGakiCount; i++) {
                             GameObject newGakiObject = Instantiate(createGakiObj[PlayerPrefs.GetInt("myId" + i.ToString())]);

@@ -119,7 +119,7 @@ public class Gori : MonoBehaviour
 	{
 		newPosition=transform.position;
 		
-		if(!isKare)
+		if(!isKare && moveState!=CharaData.MOVE_STATE.GO_OUT)
 		{
 			UpdateNormalMove();
 			newPosition+=movePower*Time.deltaTime;

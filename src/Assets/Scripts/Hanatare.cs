@@ -113,7 +113,7 @@ public class Hanatare : MonoBehaviour
 	{
 		newPosition=transform.position;
 		
-		if(!isKare)
+		if(!isKare && moveState!=CharaData.MOVE_STATE.GO_OUT)
 		{
 			UpdateNormalMove();
 			newPosition+=movePower*Time.deltaTime;

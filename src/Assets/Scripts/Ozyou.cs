@@ -84,7 +84,7 @@ public class Ozyou : MonoBehaviour
             movePoint = charaDataScript.GetCreatePoint(isLeft) + new Vector3(UnityEngine.Random.Range(-20.0f, 20.0f), UnityEngine.Random.Range(-20.0f, 20.0f), 0);
 
             // テクスチャの向き更新
-            SetTextureDirec(movePower.x);
+            SetTextureDirec(movePoint.x - transform.position.x);
         }
     }
 
@@ -151,7 +151,7 @@ public class Ozyou : MonoBehaviour
         newPosition = transform.position;
 
         // カレ判定
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

@@ -174,7 +174,7 @@ public class Putaro : MonoBehaviour
         newPosition = transform.position;
 
         // カレ判定
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

@@ -38,11 +38,11 @@ public class Razoku : MonoBehaviour
         m_execManagerScript = GameObject.Find("ExecManager").GetComponent<ExecManager>();
         m_charaCreateManagerScript = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>();
 
+        //重力取得
+        m_gravity = Random.Range(1800.0f, 2500.0f);
+
         if (!m_isLoad)
         {
-            //重力取得
-            m_gravity = Random.Range(1800.0f, 2500.0f);
-
             //環境作成用コライダーのポイントを登録
             m_movePoint = m_charaDataScript.GetCreatePoint(m_isLeft) + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
 
@@ -125,7 +125,7 @@ public class Razoku : MonoBehaviour
         m_newPosition = transform.position;
 
         //通常時挙動
-        if (!m_isKare)
+        if (!m_isKare && m_moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
             m_newPosition += m_movePower * Time.deltaTime;

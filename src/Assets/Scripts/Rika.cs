@@ -98,7 +98,7 @@ public class Rika : MonoBehaviour
         m_newPosition = transform.position;
 
         //通常時挙動
-        if (!m_isKare)
+        if (!m_isKare && m_moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
             m_newPosition += m_movePower * Time.deltaTime;

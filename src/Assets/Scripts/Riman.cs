@@ -196,7 +196,7 @@ public class Riman : MonoBehaviour
 		newPosition = transform.position;
 
 		//カレーにしていないならいつもの動き
-		if (isKare == false)
+		if (isKare == false && moveState != CharaData.MOVE_STATE.GO_OUT)
 		{
 			UpdateNormalMove();
 
@@ -279,15 +279,6 @@ public class Riman : MonoBehaviour
 				}
 			}
 		}
-
-		//移動量を元に動かす
-		newPosition += movePower * Time.deltaTime;
-
-		//座標設定
-		transform.position = newPosition;
-
-		//ふらふらタイマー
-		swingTime += Time.deltaTime;
 	}
 
 

@@ -94,12 +94,12 @@ public class Samurai : MonoBehaviour
 		charaCreateManagerScript = GameObject.Find("CharaCreateManager").GetComponent<CharaCreateManager>();
 
 
+		//ガキが生まれた時の重力を決めておく
+		gravity = Random.Range(30f, 60f);
+
 		//ロードされていなければ
 		if (isLoad == false)
 		{
-			//ガキが生まれた時の重力を決めておく
-			gravity = Random.Range(30f, 60f);
-
 			//ガキが生まれた時に向かう目標地点を決める
 			movePoint = charaDataScript.GetCreatePoint(isLeft) + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
 
@@ -197,7 +197,7 @@ public class Samurai : MonoBehaviour
 		newPosition = transform.position;
 
 		//カレーにしていないならいつもの動き
-		if (isKare == false)
+		if (isKare == false && moveState != CharaData.MOVE_STATE.GO_OUT)
 		{
 			UpdateNormalMove();
 

@@ -99,7 +99,7 @@ public class Warashi : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         newPosition = transform.position;
-        if (!isKare) {//からっけつは動かない
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT) {//からっけつは動かない
             UpdateNormalMove();
             newPosition = newPosition + movePower * Time.deltaTime;
             transform.position = newPosition;

@@ -49,7 +49,7 @@ public class Tantei : MonoBehaviour
         {
             this.movePoint = this.charaDataScript.GetCreatePoint(this.isLeft)
                 + new Vector3(Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0.0f);
-            this.SetTextureDirec(this.movePower.x);
+            this.SetTextureDirec(this.movePoint.x - this.transform.position.x);
             this.moveSpeed = Random.Range(50.0f, 80.0f);
         }
     }
@@ -101,7 +101,7 @@ public class Tantei : MonoBehaviour
     {
         this.newPosition = this.transform.position;
         //これは普通のキャラクターの動き(カレー以外)
-        if (!this.isKare)
+        if (!this.isKare && this.moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             this.UpdateNormalMove();
             this.newPosition += this.movePower * Time.deltaTime;

@@ -153,7 +153,7 @@ public class Okame : MonoBehaviour
         newPosition = transform.position;
 
         // ガキが何もされていない時の動き更新
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

@@ -144,7 +144,7 @@ else
         newPosition = transform.position;
 
         // ガキが何もされていない時の動き更新
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

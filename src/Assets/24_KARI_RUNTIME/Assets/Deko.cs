@@ -131,7 +131,7 @@ public class Deko : MonoBehaviour
         newPosition = this.transform.position;
 
         // カレー版でない場合の移動
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

@@ -130,7 +130,7 @@ public class Doushin : MonoBehaviour
         newPosition = this.transform.position;
 
         // カレー版でない場合の移動
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

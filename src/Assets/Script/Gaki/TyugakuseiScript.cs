@@ -107,7 +107,7 @@ public class Tyugakusei : MonoBehaviour
     {
         this.newPosition = this.transform.position;
         //これは普通のキャラクターの動き(カレー以外)
-        if (!this.isKare)
+        if (!this.isKare && this.moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             this.UpdateNormalMove();
             this.newPosition += this.movePower * Time.deltaTime;

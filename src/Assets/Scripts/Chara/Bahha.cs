@@ -139,7 +139,7 @@ public class Bahha : MonoBehaviour
     {
         newPosition = transform.position;
 
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

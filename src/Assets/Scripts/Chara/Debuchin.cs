@@ -134,7 +134,7 @@ public class Debuchin : MonoBehaviour
     {
         newPosition = transform.position;
 
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

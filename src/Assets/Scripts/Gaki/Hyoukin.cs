@@ -146,7 +146,7 @@ public class Hyoukin : MonoBehaviour
     {
         newPosition = transform.position;
         
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 
@@ -278,7 +278,7 @@ public class Hyoukin : MonoBehaviour
 
                     if (moveTime > 3f)
                     {
-                        rotationCount = transform.rotation.eulerAngles.z;
+                        rotationCount = Mathf.DeltaAngle(0f, transform.rotation.eulerAngles.z);
                         moveState = CharaData.MOVE_STATE.CREATE_ACTION;
                         swingTime = 0f;
                     }

@@ -139,7 +139,7 @@ public class Kagikko : MonoBehaviour
         newPosition = transform.position;
 
 
-        if (!isKare)
+        if (!isKare && moveState != CharaData.MOVE_STATE.GO_OUT)
         {
             UpdateNormalMove();
 

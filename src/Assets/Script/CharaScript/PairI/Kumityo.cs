@@ -54,7 +54,7 @@ public class Kumityo : MonoBehaviour {
 		{
 			//目的地設定
 			movePoint = charaDataScript.GetCreatePoint( isLeft ) + new Vector3( Random.Range(-20.0f, 20.0f), Random.Range(-20.0f, 20.0f), 0 ) ;
-			SetTextureDirec (movePower.x) ;
+			SetTextureDirec (movePoint.x - transform.position.x) ;
 		}
 
 	}
@@ -106,7 +106,7 @@ public class Kumityo : MonoBehaviour {
 		newPosition = transform.position ;
 
 		//接触してない時
-		if( isKare == false ) {
+		if( isKare == false && moveState != CharaData.MOVE_STATE.GO_OUT ) {
 			UpdateNormalMove () ;
 
 			newPosition += movePower * Time.deltaTime ;

@@ -113,7 +113,7 @@ public class Massh : MonoBehaviour {
 		newPosition = transform.position ;
 
 		//接触してない時
-		if (isKare == false) {
+		if (isKare == false && moveState != CharaData.MOVE_STATE.GO_OUT) {
 			UpdateNormalMove ();
 
 			newPosition += movePower * Time.deltaTime;
