@@ -174,6 +174,7 @@ public class PageManager : MonoBehaviour
             if (Mathf.Abs(touchPosition.x - touchStartPosition.x) < 60.0f)
             {
                 isSwipe = false;
+                touchStartPosition = touchPosition;
             }
             else
             {

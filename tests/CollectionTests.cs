@@ -103,6 +103,9 @@ namespace Tests
 			Assert.Contains("sound PAGE_ZUKAN", play.Do("swipe zukan_obj4 -400 0"));
 			Assert.Contains("zukan_obj9 (-180, 220)", play.Do("wait 2", "look"));
 			Assert.Contains("zukan_obj72 (-180, 220)", play.Do("tap cmn_scrollbar01", "wait 2", "look"));
+			string dragged = play.Do("swipe cmn_scrollbar01 200 0", "wait 2", "look");
+			Assert.Contains("cmn_scrollbar02 (188, -280)", dragged);
+			Assert.Contains("zukan_obj126 (-180, 220)", dragged);
 			string prize = play.Do("tap zukan_jump_gatya", "wait 2", "tap zukan_obj99", "look");
 			Assert.Contains("text=\"ガチャ景品 1\"", prize);
 			Assert.Contains("zukan_star1 (-60, 80) sprite=cmn_star01", prize);
