@@ -251,7 +251,7 @@ public class Shusai : MonoBehaviour {
 				moveDirec.y=Mathf.Min(moveDirec.y,0.4f);
 				moveSpeed=Random.Range(150.0f,200.0f);
                 if(isKare==true){
-                    GameObject createCoinObj=(GameObject)Instantiate(coinObj,this.transform.position,Quaternion.identity);
+                    GameObject createCoinObj=Instantiate(coinObj,this.transform.position,Quaternion.identity);
                     createCoinObj.GetComponent<Coin>().SetKareCoin();
                 }else{
                     for(int i=0;i<charaCreateManagerScript.GetCreateCoinNum(myId);i++){

@@ -261,7 +261,7 @@ public class Syatyo : MonoBehaviour {
 				moveDirec.y=Mathf.Min(moveDirec.y,0.4f);
 				moveSpeed=Random.Range(50.0f,100.0f);
                 if(isKare==true){
-                    GameObject createCoinObj=(GameObject)Instantiate(coinObj,this.transform.position,Quaternion.identity);
+                    GameObject createCoinObj=Instantiate(coinObj,this.transform.position,Quaternion.identity);
                     createCoinObj.GetComponent<Coin>().SetKareCoin();
                 }else{
                     for(int i=0;i<charaCreateManagerScript.GetCreateCoinNum(myId);i++){

@@ -317,7 +317,7 @@ public class Deko : MonoBehaviour
 
             if (isKare)
             {
-                GameObject coin = (GameObject)Instantiate(coinObj, this.transform.position, Quaternion.identity);
+                GameObject coin = Instantiate(coinObj, this.transform.position, Quaternion.identity);
                 coin.GetComponent<Coin>().SetKareCoin();
             }
             else

@@ -348,7 +348,7 @@ public class Doushin : MonoBehaviour
 
             if (isKare)
             {
-                GameObject coin=(GameObject)Instantiate(coinObj, this.transform.position, Quaternion.identity);
+                GameObject coin=Instantiate(coinObj, this.transform.position, Quaternion.identity);
                 coin.GetComponent<Coin>().SetKareCoin();
             }
             else

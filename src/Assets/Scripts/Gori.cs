@@ -353,7 +353,7 @@ public class Gori : MonoBehaviour
 			
 			if(isKare)
 			{
-				GameObject coinClone=(GameObject)Instantiate(coinObj,transform.position,Quaternion.identity);
+				GameObject coinClone=Instantiate(coinObj,transform.position,Quaternion.identity);
 				coinClone.GetComponent<Coin>().SetKareCoin();
 			}
 			else

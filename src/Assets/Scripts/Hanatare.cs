@@ -280,7 +280,7 @@ public class Hanatare : MonoBehaviour
 			
 			if(isKare)
 			{
-				GameObject coinClone=(GameObject)Instantiate(coinObj,transform.position,Quaternion.identity);
+				GameObject coinClone=Instantiate(coinObj,transform.position,Quaternion.identity);
 				coinClone.GetComponent<Coin>().SetKareCoin();
 			}
 			else

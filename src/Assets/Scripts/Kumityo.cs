@@ -297,7 +297,7 @@ public class Kumityo : MonoBehaviour {
 	void OnMouseOver()
 	{
 		//ゲーム中
-		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.TITLE) {
+		if (gameManagerScript.GetGameState () == GameManager.GAME_STATE.TITLE) {
 			return ;
 		}
 
@@ -339,7 +339,7 @@ public class Kumityo : MonoBehaviour {
 				moveSpeed = Random.Range (50.0f, 80.0f) ;
 
 				if (isKare == true) {
-					GameObject coinObjClone = (GameObject)Instantiate (coinObj, transform.position, Quaternion.identity);
+					GameObject coinObjClone = Instantiate (coinObj, transform.position, Quaternion.identity);
 					coinObjClone.GetComponent<Coin> ().SetKareCoin () ;
 				} else {
 					for (int i = 0; i < charaCreateManagerScript.GetCreateCoinNum (myId); i++) {

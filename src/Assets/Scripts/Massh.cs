@@ -375,7 +375,7 @@ public class Massh : MonoBehaviour {
 	void OnMouseOver()
 	{
 		//タップ禁止
-		if ((int)gameManagerScript.GetGameState () == (int)GameManager.GAME_STATE.TITLE) {
+		if (gameManagerScript.GetGameState () == GameManager.GAME_STATE.TITLE) {
 			return ;
 		}
 
@@ -410,7 +410,7 @@ public class Massh : MonoBehaviour {
 
 
 				if (isKare == true) {
-					GameObject coinObjClone = (GameObject)Instantiate (coinObj, transform.position, Quaternion.identity);
+					GameObject coinObjClone = Instantiate (coinObj, transform.position, Quaternion.identity);
 					coinObjClone.GetComponent<Coin> ().SetKareCoin () ;
 				} else {
 					for (int i = 0; i < charaCreateManagerScript.GetCreateCoinNum (myId); i++) {

@@ -477,7 +477,7 @@ public class Ozyou : MonoBehaviour
             // コイン生成
             if (isKare)
             {
-                GameObject createObj = (GameObject)Instantiate(coinObj, transform.position, Quaternion.identity);
+                GameObject createObj = Instantiate(coinObj, transform.position, Quaternion.identity);
                 createObj.GetComponent<Coin>().SetKareCoin();
             }
             else
@@ -541,21 +541,21 @@ public class Ozyou : MonoBehaviour
         // 右から来たか左から来たか
         if (isLeft)
         {
-            PlayerPrefs.SetInt(isLeft_KeyName, (int)1);
+            PlayerPrefs.SetInt(isLeft_KeyName, 1);
         }
         else
         {
-            PlayerPrefs.SetInt(isLeft_KeyName, (int)0);
+            PlayerPrefs.SetInt(isLeft_KeyName, 0);
         }
 
         // カレボタン判定
         if (isKare)
         {
-            PlayerPrefs.SetInt(isKare_KeyName, (int)1);
+            PlayerPrefs.SetInt(isKare_KeyName, 1);
         }
         else
         {
-            PlayerPrefs.SetInt(isKare_KeyName, (int)0);
+            PlayerPrefs.SetInt(isKare_KeyName, 0);
         }
 
         // キャラID

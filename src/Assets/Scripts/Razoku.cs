@@ -369,7 +369,7 @@ public class Razoku : MonoBehaviour
             m_moveState = CharaData.MOVE_STATE.GO_OUT;
             if (m_isKare)
             {
-                var obj = (GameObject)Instantiate(coinObj, transform.position, Quaternion.identity);
+                var obj = Instantiate(coinObj, transform.position, Quaternion.identity);
                 obj.GetComponent<Coin>().SetKareCoin();
             }
             else

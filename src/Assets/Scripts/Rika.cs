@@ -370,7 +370,7 @@ public class Rika : MonoBehaviour
             //硬貨生成
             if(m_isKare)
             {
-                var obj = (GameObject)Instantiate(coinObj, transform.position, Quaternion.identity);
+                var obj = Instantiate(coinObj, transform.position, Quaternion.identity);
                 obj.GetComponent<Coin>().SetKareCoin();
             }
             else

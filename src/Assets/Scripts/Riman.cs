@@ -501,7 +501,7 @@ public class Riman : MonoBehaviour
 				//カレーにしているなら金を生成
 				if (isKare == true)
 				{
-					GameObject kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity) as GameObject;
+					GameObject kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
 					kareCoin.GetComponent<Coin>().SetKareCoin();
 				}
 				else

@@ -541,7 +541,7 @@ public class Samurai : MonoBehaviour
 				//カレーにしているなら金を生成
 				if (isKare == true)
 				{
-					GameObject kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity) as GameObject;
+					GameObject kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
 					kareCoin.GetComponent<Coin>().SetKareCoin();
 				}
 				else

@@ -325,7 +325,7 @@ public class Warashi : MonoBehaviour {
             moveSpeed = UnityEngine.Random.Range(10.0f, 50.0f);
 
             if (isKare) {
-                GameObject newCoin = (GameObject)Instantiate(coinObj, transform.position, Quaternion.identity);
+                GameObject newCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
                 newCoin.GetComponent<Coin>().SetKareCoin();
 
             } else {

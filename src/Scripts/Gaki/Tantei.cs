@@ -295,7 +295,7 @@ public class Tantei : MonoBehaviour
             this.moveSpeed = Random.Range(200.0f, 250.0f);
             if (this.isKare)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                GameObject obj = GameObject.Instantiate(this.coinObj,
                                        this.transform.position, Quaternion.identity);
                 obj.GetComponent<Coin>().SetKareCoin();
 
@@ -304,7 +304,7 @@ public class Tantei : MonoBehaviour
             {
                 for(int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(this.myId); i++)
                 {
-                    GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                    GameObject obj = GameObject.Instantiate(this.coinObj,
                                            this.transform.position, Quaternion.identity);
                 }
             }

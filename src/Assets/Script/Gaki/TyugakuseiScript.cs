@@ -340,7 +340,7 @@ public class Tyugakusei : MonoBehaviour
             this.moveSpeed = Random.Range(200.0f, 230.0f);
             if (this.isKare)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                GameObject obj = GameObject.Instantiate(this.coinObj,
                                        this.transform.position, Quaternion.identity);
                 obj.GetComponent<Coin>().SetKareCoin();
             }
@@ -348,7 +348,7 @@ public class Tyugakusei : MonoBehaviour
             {
                 for (int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(this.myId); i++)
                 {
-                    GameObject obj = (GameObject)GameObject.Instantiate(this.coinObj,
+                    GameObject obj = GameObject.Instantiate(this.coinObj,
                                            this.transform.position, Quaternion.identity);
                 }
             }

@@ -394,7 +394,7 @@ public class Bahha : MonoBehaviour
                 }
                 else
                 {
-                    GameObject coinIns = (GameObject)Instantiate
+                    GameObject coinIns = Instantiate
                                        (coinObj, transform.position, Quaternion.identity);
                     coinIns.GetComponent<Coin>().SetKareCoin();
                 }

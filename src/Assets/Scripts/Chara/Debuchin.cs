@@ -367,8 +367,7 @@ public class Debuchin : MonoBehaviour
                 }
                 else
                 {
-                    GameObject coinIns = (GameObject)
-                                         Instantiate
+                    GameObject coinIns = Instantiate
                                          (coinObj, transform.position, Quaternion.identity);
                     coinIns.GetComponent<Coin>().SetKareCoin();
                 }

@@ -457,7 +457,7 @@ public class Hyoukin : MonoBehaviour
 
             if (isKare)
             {
-                GameObject coinInstance = (GameObject)Instantiate(coinObj
+                GameObject coinInstance = Instantiate(coinObj
                                 , transform.position
                                 , Quaternion.identity);
 

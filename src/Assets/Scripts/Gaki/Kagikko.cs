@@ -459,7 +459,7 @@ public class Kagikko : MonoBehaviour
 
             if (isKare)
             {
-                GameObject coinInstance = (GameObject)Instantiate(coinObj
+                GameObject coinInstance = Instantiate(coinObj
                                 , transform.position
                                 , Quaternion.identity);
 
