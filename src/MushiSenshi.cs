@@ -129,7 +129,7 @@ MonoBehaviour {
 
         } else {
             if (!isKare) {
-                if (execManagerScript.GetElapseSecFromEnd()>=50400.0) {
+                if (execManagerScript.GetElapseSecFromEnd()>=CharaCreateManager.kareChangeTime) {
                     movePower = Vector3.zero;
                     transform.rotation = Quaternion.identity;
 

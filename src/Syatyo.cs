@@ -142,7 +142,7 @@ public class Syatyo : MonoBehaviour {
 			if(newPosition.y>CharaData.deadPointMax.y || newPosition .y<CharaData.deadPointMin.y || newPosition .x<CharaData.deadPointMin.x || newPosition.x>CharaData.deadPointMax.x){
 				Destroy(gameObject);
 			}
-		}else if(isKare==false && execManagerScript.GetElapseSecFromEnd()>=50400.0f){
+		}else if(isKare==false && execManagerScript.GetElapseSecFromEnd()>=CharaCreateManager.kareChangeTime){
             movePower=Vector3.zero;
 			transform.rotation=Quaternion.identity;
             isKare=true;

@@ -222,7 +222,7 @@ public class Syougakusei : MonoBehaviour
         else if (!isKare)
         {
             //50400
-            if (execManagerScript.GetElapseSecFromEnd() >= 50400)
+            if (execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
                 transform.rotation = Quaternion.identity;

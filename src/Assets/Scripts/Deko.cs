@@ -185,7 +185,7 @@ public class Deko : MonoBehaviour
         else
         {
             // カレー版へ変身
-            if ((!isKare) && execManagerScript.GetElapseSecFromEnd() >= 50400)
+            if ((!isKare) && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
                 this.transform.rotation = Quaternion.identity;

@@ -166,7 +166,7 @@ public class Doushin : MonoBehaviour
 		else
 		{
 			// カレー版へ変身
-			if ((!isKare) && execManagerScript.GetElapseSecFromEnd() >= 50400)
+			if ((!isKare) && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
 			{
 				movePower = Vector3.zero;
 				this.transform.rotation = Quaternion.identity;

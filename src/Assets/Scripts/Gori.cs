@@ -184,7 +184,7 @@ public class Gori : MonoBehaviour
 		}
 		else
 		{
-			if(!isKare && execManagerScript.GetElapseSecFromEnd()>=50400)
+			if(!isKare && execManagerScript.GetElapseSecFromEnd()>=CharaCreateManager.kareChangeTime)
 			{
 				//カレーに変更
 				movePower=Vector3.zero;

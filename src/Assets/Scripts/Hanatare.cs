@@ -146,7 +146,7 @@ public class Hanatare : MonoBehaviour
 		}
 		else
 		{
-			if(!isKare && execManagerScript.GetElapseSecFromEnd()>=50400)
+			if(!isKare && execManagerScript.GetElapseSecFromEnd()>=CharaCreateManager.kareChangeTime)
 			{
 				//カレーに変更
 				movePower=Vector3.zero;

@@ -156,7 +156,7 @@ public class Kumityo : MonoBehaviour {
 		} else {
 			//コカしてないくみちょー登場
 			if (isKare == false) {
-				if (execManagerScript.GetElapseSecFromEnd () >= 50400.0) {
+				if (execManagerScript.GetElapseSecFromEnd () >= CharaCreateManager.kareChangeTime) {
 					movePower = Vector3.zero ;
 					transform.rotation = Quaternion.identity ;
 

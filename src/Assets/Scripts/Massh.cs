@@ -148,7 +148,7 @@ public class Massh : MonoBehaviour {
 		} else {
 			//コカしてないくみちょー登場
 			if (isKare == false) {
-				if (execManagerScript.GetElapseSecFromEnd () >= 50400.0) {
+				if (execManagerScript.GetElapseSecFromEnd () >= CharaCreateManager.kareChangeTime) {
 					movePower = Vector3.zero ;
 					transform.rotation = Quaternion.identity ;
 

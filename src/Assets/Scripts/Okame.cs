@@ -198,7 +198,7 @@ public class Okame : MonoBehaviour
                 Destroy(gameObject);
             }
         }
-        else if (!isKare && execManagerScript.GetElapseSecFromEnd() >= 50400.0)
+        else if (!isKare && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
         {
             movePower = Vector3.zero;
             transform.rotation = Quaternion.identity;

@@ -219,7 +219,7 @@ public class Ozyou : MonoBehaviour
             }
         }
         // カレ判定
-        else if(!isKare && execManagerScript.GetElapseSecFromEnd() >= 50400.0) {
+        else if(!isKare && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime) {
             movePower = Vector3.zero;
             transform.rotation = Quaternion.identity;
             isKare = true;

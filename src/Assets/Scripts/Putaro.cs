@@ -228,7 +228,7 @@ public class Putaro : MonoBehaviour
             }
         }
         // カレ判定
-        else if(!isKare && execManagerScript.GetElapseSecFromEnd() >= 50400.0) {
+        else if(!isKare && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime) {
             movePower = Vector3.zero;
             transform.rotation = Quaternion.identity;
             isKare = true;

@@ -173,7 +173,7 @@ public class Razoku : MonoBehaviour
             }
         }
         //終了から14時間経過後
-        else if(!m_isKare && m_execManagerScript.GetElapseSecFromEnd() >= 60 * 60 * 14)
+        else if(!m_isKare && m_execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
         {
             //挙動停止と色をつける
             m_movePower = Vector3.zero;

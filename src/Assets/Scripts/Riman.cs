@@ -260,7 +260,7 @@ public class Riman : MonoBehaviour
 			//カレーになっていないなら14時間経つとカレーになる
 			if (isKare == false)
 			{
-				if (execManagerScript.GetElapseSecFromEnd() >= 50400)
+				if (execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
 				{
 					//移動しないようにする
 					movePower = Vector3.zero;

@@ -139,7 +139,7 @@ public class Tantei : MonoBehaviour
 
         }
         //一定時間たったらカレーになる
-        else if (!this.isKare && this.execManagerScript.GetElapseSecFromEnd() >= 50400)
+        else if (!this.isKare && this.execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
         {
             this.movePower = Vector3.zero;
             this.transform.rotation = Quaternion.identity;

@@ -158,7 +158,7 @@ public class Tyugakusei : MonoBehaviour
             this.swingTime += Time.deltaTime;
         }
         //一定時間たったらカレーになる
-        else if (!this.isKare && this.execManagerScript.GetElapseSecFromEnd() >= 50400)
+        else if (!this.isKare && this.execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
         {
             this.movePower = Vector3.zero;
             this.transform.rotation = Quaternion.identity;

@@ -182,7 +182,7 @@ public class Bahha : MonoBehaviour
         }
         else
         {
-            if (!isKare && execManagerScript.GetElapseSecFromEnd() >= 60.0f * 60.0f * 14.0f)
+            if (!isKare && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
                 transform.rotation = Quaternion.identity;

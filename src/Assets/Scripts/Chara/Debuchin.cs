@@ -191,7 +191,7 @@ public class Debuchin : MonoBehaviour
         }
         else
         {
-            if (!isKare && execManagerScript.GetElapseSecFromEnd() >= 60.0f * 60.0f * 14.0f)
+            if (!isKare && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
                 transform.rotation = Quaternion.identity;

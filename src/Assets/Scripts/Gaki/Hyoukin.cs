@@ -215,7 +215,7 @@ public class Hyoukin : MonoBehaviour
 
         else
         {
-            if (isKare == false && execManagerScript.GetElapseSecFromEnd() >= 50400)
+            if (isKare == false && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
 

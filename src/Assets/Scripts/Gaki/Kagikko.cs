@@ -193,7 +193,7 @@ public class Kagikko : MonoBehaviour
 
         else
         {
-            if (isKare == false && execManagerScript.GetElapseSecFromEnd() >= 50400)
+            if (isKare == false && execManagerScript.GetElapseSecFromEnd() >= CharaCreateManager.kareChangeTime)
             {
                 movePower = Vector3.zero;
 
