@@ -5,12 +5,12 @@ public class CharaCreateManager : MonoBehaviour {
     public int normalRate = 70;//生成レア度の最大数
     public int rareRate = 20;
     public int hyperRate = 10;
-    public CharaInfo[] CharaInfoList = new CharaInfo[27];
+    public CharaInfo[] CharaInfoList = new CharaInfo[CHARINFO_MAX];
     public const int CHARINFO_MAX = 27;
     private RandomEntry RandomEntryScript;//使いまわす用
-    public GameObject[] createGakiObj = new GameObject[27];
+    public GameObject[] createGakiObj = new GameObject[CHARINFO_MAX];
 
-    public Sprite[] kareGakiSprite = new Sprite[27];
+    public Sprite[] kareGakiSprite = new Sprite[CHARINFO_MAX];
 
     public int leftGakiCreateMax = 24;//左画面に生成する最大家畜数
     public int rightGakiCreateMax = 14;//右画面に生成する最大家畜数

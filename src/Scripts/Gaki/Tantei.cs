@@ -260,7 +260,7 @@ public class Tantei : MonoBehaviour
     }
     void OnMouseOver()
     {
-        if(this.gameManagerScript.GetGameState() == 0)
+        if(this.gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -305,7 +305,7 @@ public class Tyugakusei : MonoBehaviour
     }
     void OnMouseOver()
     {
-        if(this.gameManagerScript.GetGameState() == 0)
+        if(this.gameManagerScript.GetGameState() == GameManager.GAME_STATE.TITLE)
         {
             return;
         }

@@ -68,7 +68,7 @@ public class CharaData : MonoBehaviour
         }
         else
         {
-            return rightCreatePointObj[UnityEngine.Random.Range(0, 2)].
+            return rightCreatePointObj[UnityEngine.Random.Range(0, rightCreatePointMax)].
                    transform.position;
         }
 
