@@ -304,7 +304,7 @@ public class Tantei : MonoBehaviour
             {
                 for(int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(this.myId); i++)
                 {
-                    GameObject obj = GameObject.Instantiate(this.coinObj,
+                    GameObject.Instantiate(this.coinObj,
                                            this.transform.position, Quaternion.identity);
                 }
             }

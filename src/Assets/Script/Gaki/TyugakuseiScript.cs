@@ -348,7 +348,7 @@ public class Tyugakusei : MonoBehaviour
             {
                 for (int i = 0; i < charaCreateManagerScript.GetCreateCoinNum(this.myId); i++)
                 {
-                    GameObject obj = GameObject.Instantiate(this.coinObj,
+                    GameObject.Instantiate(this.coinObj,
                                            this.transform.position, Quaternion.identity);
                 }
             }
