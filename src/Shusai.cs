@@ -172,7 +172,7 @@ public class Shusai : MonoBehaviour {
 			case CharaData.MOVE_STATE.ACTION_A:
 				transform.rotation=Quaternion.Euler(0.0f,0.0f,Mathf.Sin(swingTime*20.0f)*5.0f);
                 float oneCycleTime=2.0f;
-                float sin=moveTime/oneCycleTime;
+                float moveTimeRate=moveTime/oneCycleTime;
 
 				if(moveTime>oneCycleTime){
 					transform.rotation=Quaternion.identity;
@@ -183,10 +183,10 @@ public class Shusai : MonoBehaviour {
 					}
 				}else{
 					if(randomMove==false){
-                        if(sin<0.3f || sin>0.9f){
+                        if(moveTimeRate<0.3f || moveTimeRate>0.9f){
                             moveDirec=new Vector3(0.07f,0.2f);  
 							SetTextureDirec(moveDirec.x);
-                        }else if((sin>0.5f && sin<0.7f) || ( sin>0.7f && sin<0.8f)){
+                        }else if((moveTimeRate>0.5f && moveTimeRate<0.7f) || ( moveTimeRate>0.7f && moveTimeRate<0.8f)){
                             moveDirec=new Vector3(-0.07f,-0.2f);    
 							SetTextureDirec(moveDirec.x);
                         }else{
@@ -200,10 +200,10 @@ public class Shusai : MonoBehaviour {
                         }
 					}else{
 						
-						if(sin<0.3f || sin>0.9f){
+						if(moveTimeRate<0.3f || moveTimeRate>0.9f){
 						    moveDirec=new Vector3(-0.07f,0.2f); 
 							SetTextureDirec(moveDirec.x);
-						}else if((sin>0.5f && sin<0.7f) || ( sin>0.7f && sin<0.8f)){
+						}else if((moveTimeRate>0.5f && moveTimeRate<0.7f) || ( moveTimeRate>0.7f && moveTimeRate<0.8f)){
 						    moveDirec=new Vector3(0.07f,-0.2f); 	
 							SetTextureDirec(moveDirec.x);
 						}else{

@@ -261,7 +261,7 @@ public class Okame : MonoBehaviour
 
             case CharaData.MOVE_STATE.ACTION_A:
                 transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * swingTime) * 5.0f);
-                float oushVal = moveTime / 2.0f;
+                float moveTimeRate = moveTime / 2.0f;
                 if (moveTime > 2.0f)
                 {
                     transform.rotation = Quaternion.identity;
@@ -274,11 +274,11 @@ public class Okame : MonoBehaviour
                 }
                 else if (!randomMove)
                 {
-                    if (oushVal < 0.3f || oushVal > 0.9f)
+                    if (moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         moveDirec = new Vector3(0.07f, 0.2f);
                     }
-                    else if ((oushVal > 0.5f && oushVal < 0.7f) || (oushVal > 0.7f && oushVal < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         moveDirec = new Vector3(-0.07f, -0.2f);
                     }
@@ -296,11 +296,11 @@ public class Okame : MonoBehaviour
                 }
                 else
                 {
-                    if (oushVal < 0.3f || oushVal > 0.9f)
+                    if (moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         moveDirec = new Vector3(-0.07f, 0.2f);
                     }
-                    else if ((oushVal > 0.5f && oushVal < 0.7f) || (oushVal > 0.7f && oushVal < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         moveDirec = new Vector3(0.07f, -0.2f);
                     }

@@ -294,7 +294,7 @@ public class Ozyou : MonoBehaviour
                     transform.rotation = Quaternion.Euler(0, 0, Mathf.Sin(20.0f * swingTime) * 5.0f);
 
                     // 2秒以上経ったら動き終了
-                    float count = moveTime / 2.0f;
+                    float moveTimeRate = moveTime / 2.0f;
                     if (moveTime > 2.0f)
                     {
                         // 回転初期化
@@ -332,7 +332,7 @@ public class Ozyou : MonoBehaviour
                     else if (!randomMove)
                     {
                         // 左下
-                        if(count < 0.3f || count > 0.9f)
+                        if(moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                         {
                             moveDirec = new Vector3(0.07f, 0.2f);
 
@@ -340,7 +340,7 @@ public class Ozyou : MonoBehaviour
                             SetTextureDirec(moveDirec.x);
                         }
                         // 右上
-                        else if (count > 0.5f && count < 0.7f || count > 0.7f && count < 0.8f)
+                        else if (moveTimeRate > 0.5f && moveTimeRate < 0.7f || moveTimeRate > 0.7f && moveTimeRate < 0.8f)
                         {
                             moveDirec = new Vector3(-0.07f, -0.2f);
                             // テクスチャの向き更新
@@ -366,7 +366,7 @@ public class Ozyou : MonoBehaviour
                     else
                     {
                         // 右下
-                        if (count < 0.3f || count > 0.9f)
+                        if (moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                         {
                             moveDirec = new Vector3(-0.07f, 0.2f);
 
@@ -374,7 +374,7 @@ public class Ozyou : MonoBehaviour
                             SetTextureDirec(moveDirec.x);
                         }
                         // 左上
-                        else if (count > 0.5f && count < 0.7f || count > 0.7f && count < 0.8f)
+                        else if (moveTimeRate > 0.5f && moveTimeRate < 0.7f || moveTimeRate > 0.7f && moveTimeRate < 0.8f)
                         {
                             moveDirec = new Vector3(0.07f, -0.2f);
                             // テクスチャの向き更新

@@ -192,7 +192,7 @@ public class Tantei : MonoBehaviour
                 break;
             case CharaData.MOVE_STATE.ACTION_A:
                 this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(20.0f * this.swingTime) * 5.0f);
-                float changeTime = this.moveTime / 2.0f;
+                float moveTimeRate = this.moveTime / 2.0f;
                 if (this.moveTime > 2.0f)
                 {
                     this.transform.rotation = Quaternion.identity;
@@ -205,13 +205,13 @@ public class Tantei : MonoBehaviour
                 }
                 else if (!this.randomMove)
                 {
-                    if(changeTime < 0.3f || changeTime > 0.9f)
+                    if(moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         this.moveDirec = new Vector3(0.07f, 0.2f);
                         this.SetTextureDirec(this.moveDirec.x);
                     }
-                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
-                              (changeTime > 0.7f && changeTime < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || 
+                              (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         this.moveDirec = new Vector3(-0.07f, -0.2f);
                         this.SetTextureDirec(this.moveDirec.x);
@@ -230,13 +230,13 @@ public class Tantei : MonoBehaviour
                 }
                 else
                 {
-                    if (changeTime < 0.3f || changeTime > 0.9f)
+                    if (moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         this.moveDirec = new Vector3(-0.07f, 0.2f);
                         this.SetTextureDirec(this.moveDirec.x);
                     }
-                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
-                             (changeTime > 0.7f && changeTime < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || 
+                             (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         this.moveDirec = new Vector3(0.07f, -0.2f);
                         this.SetTextureDirec(this.moveDirec.x);

@@ -240,7 +240,7 @@ public class Tyugakusei : MonoBehaviour
                 break;
             case CharaData.MOVE_STATE.ACTION_B:
                 this.transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Sin(25.0f * this.swingTime) * 5.0f);
-                float changeTime = this.moveTime / 2.0f;
+                float moveTimeRate = this.moveTime / 2.0f;
                 if (this.moveTime > 2.0f)
                 {
                     this.transform.rotation = Quaternion.identity;
@@ -253,12 +253,12 @@ public class Tyugakusei : MonoBehaviour
                 }
                 else if (!this.randomMove)
                 {
-                    if(changeTime < 0.3f || changeTime > 0.9f)
+                    if(moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         this.moveDirec = new Vector3(0.07f, 0.2f);
                     }
-                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
-                             (changeTime > 0.7f && changeTime < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || 
+                             (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         this.moveDirec = new Vector3(-0.07f, -0.2f);
                     }
@@ -276,12 +276,12 @@ public class Tyugakusei : MonoBehaviour
                 }
                 else
                 {
-                    if (changeTime < 0.3f || changeTime > 0.9f)
+                    if (moveTimeRate < 0.3f || moveTimeRate > 0.9f)
                     {
                         this.moveDirec = new Vector3(-0.07f, 0.2f);
                     }
-                    else if ((changeTime > 0.5f && changeTime < 0.7f) || 
-                             (changeTime > 0.7f && changeTime < 0.8f))
+                    else if ((moveTimeRate > 0.5f && moveTimeRate < 0.7f) || 
+                             (moveTimeRate > 0.7f && moveTimeRate < 0.8f))
                     {
                         this.moveDirec = new Vector3(0.07f, -0.2f);
 
