@@ -369,8 +369,8 @@ public class Razoku : MonoBehaviour
             m_moveState = CharaData.MOVE_STATE.GO_OUT;
             if (m_isKare)
             {
-                var obj = Instantiate(coinObj, transform.position, Quaternion.identity);
-                obj.GetComponent<Coin>().SetKareCoin();
+                var kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
+                kareCoin.GetComponent<Coin>().SetKareCoin();
             }
             else
             {

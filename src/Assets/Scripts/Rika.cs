@@ -370,8 +370,8 @@ public class Rika : MonoBehaviour
             //硬貨生成
             if(m_isKare)
             {
-                var obj = Instantiate(coinObj, transform.position, Quaternion.identity);
-                obj.GetComponent<Coin>().SetKareCoin();
+                var kareCoin = Instantiate(coinObj, transform.position, Quaternion.identity);
+                kareCoin.GetComponent<Coin>().SetKareCoin();
             }
             else
             {

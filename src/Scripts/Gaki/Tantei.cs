@@ -295,9 +295,9 @@ public class Tantei : MonoBehaviour
             this.moveSpeed = Random.Range(200.0f, 250.0f);
             if (this.isKare)
             {
-                GameObject obj = GameObject.Instantiate(this.coinObj,
+                GameObject kareCoin = GameObject.Instantiate(this.coinObj,
                                        this.transform.position, Quaternion.identity);
-                obj.GetComponent<Coin>().SetKareCoin();
+                kareCoin.GetComponent<Coin>().SetKareCoin();
 
             }
             else
