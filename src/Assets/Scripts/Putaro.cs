@@ -306,21 +306,21 @@ public class Putaro : MonoBehaviour
                 if (isRotationDirec)
                 {
                     // 移動方向設定
-                    Vector3 MoveDirec = new Vector3((movePoint.x - newPosition.x) + Mathf.Sin(moveTime * 4.0f) * 60.0f,
+                    Vector3 movePosToPosRing = new Vector3((movePoint.x - newPosition.x) + Mathf.Sin(moveTime * 4.0f) * 60.0f,
                                             (movePoint.y - newPosition.y) + Mathf.Cos(moveTime * 4.0f) * 60.0f, 0);
-                    MoveDirec.Normalize();
+                    movePosToPosRing.Normalize();
 
                     // 座標更新
-                    newPosition += MoveDirec * moveSpeed * Time.deltaTime;
+                    newPosition += movePosToPosRing * moveSpeed * Time.deltaTime;
                 }
                 else {
                     // 移動方向設定
-                    Vector3 MoveDirec = new Vector3((movePoint.x - newPosition.x) + Mathf.Cos(moveTime * 4.0f) * 60.0f,
+                    Vector3 movePosToPosRing = new Vector3((movePoint.x - newPosition.x) + Mathf.Cos(moveTime * 4.0f) * 60.0f,
                                             (movePoint.y - newPosition.y) + Mathf.Sin(moveTime * 4.0f) * 60.0f, 0);
-                    MoveDirec.Normalize();
+                    movePosToPosRing.Normalize();
 
                     // 座標更新
-                    newPosition += MoveDirec * moveSpeed * Time.deltaTime;
+                    newPosition += movePosToPosRing * moveSpeed * Time.deltaTime;
                 }
 
                 // 左右に回転
