@@ -33,7 +33,7 @@ public class Warashi : MonoBehaviour {
 
     private GameManager gameManagerScript;
 
-    private bool isColor;
+    private bool isFadingOut;
 
     private float rotationCount;
 
@@ -123,11 +123,11 @@ public class Warashi : MonoBehaviour {
             } else {
                 transform.rotation = Quaternion.identity;
             }
-            if (isColor) {
+            if (isFadingOut) {
                 Color newColor = spriteRenderer.color;
                 newColor.a -= 0.7f * Time.deltaTime;
                 if(newColor.a < 0) {
-                    isColor = false;
+                    isFadingOut = false;
                 }
                 spriteRenderer.color = newColor;
             }
@@ -138,7 +138,7 @@ public class Warashi : MonoBehaviour {
             moveswingTime += Time.deltaTime;
             swingTime += Time.deltaTime;
             //消すかどうか
-            if (newPosition.y > CharaData.deadPointMax.y || newPosition.y < CharaData.deadPointMin.y || newPosition.x < CharaData.deadPointMin.x || newPosition.x > CharaData.deadPointMax.x || !isColor) {
+            if (newPosition.y > CharaData.deadPointMax.y || newPosition.y < CharaData.deadPointMin.y || newPosition.x < CharaData.deadPointMin.x || newPosition.x > CharaData.deadPointMax.x || !isFadingOut) {
                 Destroy(gameObject);
             }
 
@@ -344,7 +344,7 @@ public class Warashi : MonoBehaviour {
             movePower.y = UnityEngine.Random.Range(-350.0f, -300.0f);
             SetTextureDirec(movePower.x);
 
-            isColor = true;
+            isFadingOut = true;
         }
     }
     /// <summary>
