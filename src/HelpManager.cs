@@ -13,7 +13,7 @@ public class HelpManager : MonoBehaviour
     float moveSpeed = 0.0f;
 
     //ヘルプのページの数
-    int zukanPageMax = 4;
+    int helpPageMax = 4;
 
     //moveTheTimeはどれだけのスピードで移動するか
     float moveTime = 0.25f;
@@ -58,7 +58,7 @@ public class HelpManager : MonoBehaviour
 
         //最後のページに近づいたらコリジョンを切り替えてタップできるようにする
         if (Vector3.Distance(pos, new Vector3(nowPage * -640 + Camera.main.transform.position.x, 0.0f, 0.0f)) < 100.0f
-            && nowPage == zukanPageMax && isChangeCollider == false)
+            && nowPage == helpPageMax && isChangeCollider == false)
         {
             isChangeCollider = true;
 
@@ -77,7 +77,7 @@ public class HelpManager : MonoBehaviour
             moveSpeed = 0.0f;
 
             //一番奥のページまで行ったら
-            if (nowPage == zukanPageMax)
+            if (nowPage == helpPageMax)
             {
                 if (PlayerPrefs.HasKey("Help") == false)
                 {
@@ -97,17 +97,17 @@ public class HelpManager : MonoBehaviour
         transform.localPosition = pos;
 
         //最後のページなら処理を返して操作はできないようにしてしまう
-        if (nowPage == zukanPageMax)
+        if (nowPage == helpPageMax)
         {
             return;
         }
 
         //タップしたとこの場所
-        Vector3 temp = Camera.main.WorldToScreenPoint(transform.localPosition);
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.localPosition);
         //Camera.main.ScreenToWorldPointをすることでワールド座標に変換できる
-        Vector3 tempSceenPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, temp.z));
+        Vector3 worldPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
         //座標を保存
-        touchPosition = tempSceenPoint;
+        touchPosition = worldPoint;
 
         //押した時
         TapButtonDawn();
@@ -126,7 +126,7 @@ public class HelpManager : MonoBehaviour
             }
             else
             {//タップしたときページが増える
-                if (nowPage < zukanPageMax)
+                if (nowPage < helpPageMax)
                 {
                     nowPage += 1;
                     soundManagerScript.PlaySE(SoundManager.SE.PAGE_HELP_SHOP);
@@ -173,7 +173,7 @@ public class HelpManager : MonoBehaviour
         }
         else if (touchStartPosition.x - touchPosition.x > 0.0f)
         {
-            if (nowPage < zukanPageMax)
+            if (nowPage < helpPageMax)
             {
                 nowPage++;
             }
