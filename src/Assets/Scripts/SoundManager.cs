@@ -49,7 +49,7 @@ public class SoundManager : MonoBehaviour {
 	private int					nowSE_Index;
 	private bool				isPlaying;
 
-	BGM							id;
+	BGM							randomBgm;
 
 	// Use this for initialization
 	void Awake () {
@@ -125,16 +125,16 @@ public void OffSE(){
 
 		if(bgmIndex == BGM.RANDOM)
 		{
-			if(id == BGM.MAIN)
+			if(randomBgm == BGM.MAIN)
 			{
-				id = BGM.VIP;
+				randomBgm = BGM.VIP;
 			}
 			else
 			{
-				id = BGM.MAIN;
+				randomBgm = BGM.MAIN;
 			}
 
-			bgmIndex = id;
+			bgmIndex = randomBgm;
 		}
 
 
