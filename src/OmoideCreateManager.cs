@@ -121,16 +121,16 @@ public class OmoideCreateManager : MonoBehaviour
         //思い出テーブルをスキャン
         for (int i = 0; i < omoideInfo.Length; i++)
         {
-            int tapNum2 = 0;
+            int countTapNum = 0;
 
             //思い出作る可能性のあるものをRandomEntryに追加する
             if (omoideInfo[i].countOmoideId1 >= 0)
             {
-                tapNum2 += tapNum[omoideInfo[i].countOmoideId1 - 72];
+                countTapNum += tapNum[omoideInfo[i].countOmoideId1 - 72];
             }
 
             //必要タップ数を満たしている場合、次の思い出が追加される。
-            if (omoideInfo[i].sumTapNum <= tapNum2)
+            if (omoideInfo[i].sumTapNum <= countTapNum)
             {
                 if (omoideInfo[i].goodsLimitGetNum <= 0)
                 {
@@ -249,12 +249,12 @@ public class OmoideCreateManager : MonoBehaviour
 
 
     //思い出作成数をマイナスさせるよ
-    public void SubOmoideCount(int isCreatePointIndex)
+    public void SubOmoideCount(int createPointIndex)
     {
         //思い出設置数が減った
         omoideCount -= 1;
         //居なくなったら誰かが来れる場所を作ります
-        isCreatePoint[isCreatePointIndex] = false;
+        isCreatePoint[createPointIndex] = false;
 
         if (omoideCount < 0)
         {

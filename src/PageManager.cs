@@ -273,8 +273,8 @@ public class PageManager : MonoBehaviour
 
     void SetLightSwing()
     {
-        GameObject[] LightObj = GameObject.FindGameObjectsWithTag("LightObj");
-        foreach (GameObject gameObj in LightObj)
+        GameObject[] lightObjData = GameObject.FindGameObjectsWithTag("LightObj");
+        foreach (GameObject gameObj in lightObjData)
         {
             gameObj.GetComponent<LightObj>().Init();
         }

@@ -147,14 +147,14 @@ public class Omoide : MonoBehaviour {
 
             
 
-            Vector3 testScale = transform.localScale;
-            testScale.x -= 1.5f * Time.deltaTime;
-            testScale.y -= 1.5f * Time.deltaTime;
+            Vector3 newScale = transform.localScale;
+            newScale.x -= 1.5f * Time.deltaTime;
+            newScale.y -= 1.5f * Time.deltaTime;
 
-            testScale.x = Mathf.Max(testScale.x, 0.6f);
-            testScale.y = Mathf.Max(testScale.y, 0.6f);
+            newScale.x = Mathf.Max(newScale.x, 0.6f);
+            newScale.y = Mathf.Max(newScale.y, 0.6f);
 
-            transform.localScale = testScale;
+            transform.localScale = newScale;
 
 
             if (Vector3.Distance(goalPosition,nowPos) < 50)

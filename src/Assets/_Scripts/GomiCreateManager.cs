@@ -26,10 +26,10 @@ public class GomiCreateManager : MonoBehaviour {
 	private void Exec(){
 		if(trashCreateMax > trashCreateCount){
 			if(Random.Range(0, 100) < 50){
-				GameObject tmpObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
-				tmpObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
-				tmpObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
-				tmpObj.name = "Trash";
+				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
+				trashObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
+				trashObj.name = "Trash";
 
 				trashCreateCount++;
 			}
@@ -39,10 +39,10 @@ public class GomiCreateManager : MonoBehaviour {
 	public void ExecFromLoad(){
 		if(trashCreateMax > trashCreateCount){
 			if(Random.Range(0, 100) < 50){
-				GameObject tmpObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
-				tmpObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
-				tmpObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
-				tmpObj.name = "Trash";
+				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
+				trashObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
+				trashObj.name = "Trash";
 
 				trashCreateCount++;
 			}
@@ -91,11 +91,11 @@ public class GomiCreateManager : MonoBehaviour {
 
 			
 			for(int index = 0; index < trashCreateCount; index++){
-				GameObject tmpObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
-				tmpObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
-				tmpObj.name = "Trash";
+				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
+				trashObj.name = "Trash";
 				
-				tmpObj.GetComponent<Trash>().SetSprite(PlayerPrefs.GetInt("trashIndex" + index.ToString()));
+				trashObj.GetComponent<Trash>().SetSprite(PlayerPrefs.GetInt("trashIndex" + index.ToString()));
 			}
 		}
 	}

@@ -68,14 +68,14 @@ public class GoodsCreateManager : MonoBehaviour {
 	}
 
 	public int GetNowSumTapNum(int goodsId) {
-		int tempNum = 0;
+		int tapNum = 0;
 		if(goodsInfo[goodsId-27].customerId1 >= 0){
-			tempNum += charaCreateManagerScript.GetTapNum(goodsInfo[goodsId-27].customerId1); // 依頼主の叩いた回数を取得
+			tapNum += charaCreateManagerScript.GetTapNum(goodsInfo[goodsId-27].customerId1); // 依頼主の叩いた回数を取得
 
 		}
 
-		tempNum = Mathf.Min(tempNum, goodsInfo[goodsId-27].sumTapNum);
+		tapNum = Mathf.Min(tapNum, goodsInfo[goodsId-27].sumTapNum);
 
-		return tempNum;
+		return tapNum;
 	}
 }
