@@ -344,11 +344,9 @@ public class OmoideCreateManager : MonoBehaviour
                 tapNum += this.tapNum[letterInfo[omoideId].limitOmoideId1 - 72];
             }
 
-            int addLetterTapNum = tapNum;
-
 
             //必要タップ数を満たしているか
-            if (letterInfo[omoideId].sumTapNum <= addLetterTapNum)
+            if (letterInfo[omoideId].sumTapNum <= tapNum)
             {//もう大丈夫。
                 return true;
             }

@@ -54,8 +54,7 @@ public class GoodsCreateManager : MonoBehaviour {
 	}
 
 	public int GetCustomerId(int goodsId, int customerIdNumber) {
-		int i = customerIdNumber;
-		switch(i)
+		switch(customerIdNumber)
 		{
 		case 0:
 			return goodsInfo[goodsId-27].customerId1;
