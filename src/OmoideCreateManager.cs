@@ -200,7 +200,7 @@ public class OmoideCreateManager : MonoBehaviour
                         obj.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
                         break;
                     case 1:
-                        obj.GetComponent<SpriteRenderer>().sortingOrder = CreateMax;
+                        obj.GetComponent<SpriteRenderer>().sortingOrder = 10;
                         obj.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
                         break;
                     case 2:
@@ -224,7 +224,7 @@ public class OmoideCreateManager : MonoBehaviour
                         obj.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
                         break;
                     case 7:
-                        obj.GetComponent<SpriteRenderer>().sortingOrder = letterMax;
+                        obj.GetComponent<SpriteRenderer>().sortingOrder = 18;
                         break;
                     case 8:
                         obj.GetComponent<SpriteRenderer>().sortingOrder = 19;
@@ -435,7 +435,7 @@ public class OmoideCreateManager : MonoBehaviour
                             obj.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
                             break;
                         case 1:
-                            obj.GetComponent<SpriteRenderer>().sortingOrder = CreateMax;
+                            obj.GetComponent<SpriteRenderer>().sortingOrder = 10;
                             obj.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
                             break;
                         case 2:
@@ -459,7 +459,7 @@ public class OmoideCreateManager : MonoBehaviour
                             obj.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
                             break;
                         case 7:
-                            obj.GetComponent<SpriteRenderer>().sortingOrder = letterMax;
+                            obj.GetComponent<SpriteRenderer>().sortingOrder = 18;
                             break;
                         case 8:
                             obj.GetComponent<SpriteRenderer>().sortingOrder = 19;
