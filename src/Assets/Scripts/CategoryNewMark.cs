@@ -46,7 +46,7 @@ public class CategoryNewMark : MonoBehaviour {
 			break;
 			
 		case ZukanDetailManager.OBJ_TYPE.LETTER://画鋲手紙
-			for(int i=81; i<=98; i++) {
+			for(int i=ZukanDetailManager.letterIdMin; i<=ZukanDetailManager.letterIdMax; i++) {
 				if(zukanDetailManagerScript.GetIsCreateNewMark(i) && !zukanDetailManagerScript.GetIsTapNewMark(i)) {
 					isAllTap = false;
 				}

@@ -46,7 +46,7 @@ public class LetterIcon : MonoBehaviour {
 			
 			if(iconManagerScript.GetIsPopup() || iconManagerScript.GetIsOpenMenu() || iconManagerScript.GetIsBackKey()) return;
 			
-			for(int i=81; i<=98; i++)
+			for(int i=ZukanDetailManager.letterIdMin; i<=ZukanDetailManager.letterIdMax; i++)
 			{
 				if(zukanManagerScript.IsGet(i) && !zukanDetailManagerSctipt.GetIsTapNewMark(i))
 				{

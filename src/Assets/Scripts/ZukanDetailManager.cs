@@ -33,7 +33,7 @@ public class ZukanDetailManager : MonoBehaviour {
 	}
 	public ZukanData[] zukanData = new ZukanData[144];
 
-	public GameManager.DAYS[] gatyaGetDay = new GameManager.DAYS[45];
+	public GameManager.DAYS[] gatyaGetDay = new GameManager.DAYS[gatyaTypeMax];
 	public Sprite[] gatyaDaySprite = new Sprite[8];
 
 	public bool[] isCreateNewMark = new bool[99];

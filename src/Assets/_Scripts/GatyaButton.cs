@@ -48,9 +48,9 @@ public class GatyaButton : MonoBehaviour {
 			return;
 		}
 
-		if(gameManagerScript.GetGatyaCoin() >= 5){
+		if(gameManagerScript.GetGatyaCoin() >= GameManager.needGatyaCoin){
 			if(!(boxGachaScript[(int)gameManagerScript.GetNowDay()].IsEmpty())){
-				gameManagerScript.AddGatyaCoin(-5);
+				gameManagerScript.AddGatyaCoin(-GameManager.needGatyaCoin);
 
 				iconManagerScript.GetComponent<IconManager>().SetIsPopup(true);
 
