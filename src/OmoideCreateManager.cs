@@ -189,7 +189,7 @@ public class OmoideCreateManager : MonoBehaviour
                 isCreatePoint[i] = true;
                 isCreatePointId[i] = getId;
                 //思い出を作ります。
-                GameObject obj = Object.Instantiate(createOmoideObj, omoideCreatePointObj[i].transform.position, Quaternion.identity) as GameObject;
+                GameObject obj = Object.Instantiate(createOmoideObj, omoideCreatePointObj[i].transform.position, Quaternion.identity);
 
                 obj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
 
@@ -424,7 +424,7 @@ public class OmoideCreateManager : MonoBehaviour
                 if (PlayerPrefs.GetInt("isCreatePoint" + i.ToString()) == 1)
                 {
                     isCreatePoint[i] = true;
-                    GameObject obj = Object.Instantiate(createOmoideObj, omoideCreatePointObj[i].transform.position, Quaternion.identity) as GameObject;
+                    GameObject obj = Object.Instantiate(createOmoideObj, omoideCreatePointObj[i].transform.position, Quaternion.identity);
 
                     obj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
 

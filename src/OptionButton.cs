@@ -173,7 +173,7 @@ public class OptionButton : MonoBehaviour
             case BUTTON_TYPE.HELP:
                 if (helpData == null)
                 {
-                    helpData = (GameObject)Instantiate(helpObj);
+                    helpData = Instantiate(helpObj);
                     helpData.transform.position = new Vector3(Camera.main.transform.position.x + 640, 0, 0);
                     transform.parent.BroadcastMessage("SetBoxCollider", SendMessageOptions.DontRequireReceiver);
                     GameObject.Find("IconManager").GetComponent<IconManager>().SetIsOptionHelp(true);

@@ -86,7 +86,7 @@ public class TitleManager : MonoBehaviour {
 	// 開始処理 / ヘルプ処理
 	public void SetStart() {
 		if(!PlayerPrefs.HasKey("Help")) {
-			GameObject helpData = Instantiate(helpObj) as GameObject;
+			GameObject helpData = Instantiate(helpObj);
 			helpData.transform.position = new Vector3(Camera.main.transform.position.x + helpData.transform.position.x + 640f, 0.0f, 0.0f);
 			GameObject.Find("IconManager").GetComponent<IconManager>().SetIsOptionHelp(true);
 		}

@@ -214,7 +214,7 @@ public class TvTapPoint : MonoBehaviour {
 		if (time >= entryTime) {
 			time = 0.0f;
 
-			adTvData = Instantiate(adTvObj, adTvObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+			adTvData = Instantiate(adTvObj, adTvObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity);
 			adTvData.name = "AdPopWindow";
 			adTvData.transform.SetParent(Camera.main.transform);
 			adTvData.GetComponent<SpriteRenderer>().sprite = adSpriteBg [selectIndex];
@@ -232,7 +232,7 @@ public class TvTapPoint : MonoBehaviour {
 			isVipShow = false;
 			vipCount = 0;
 			PlayerPrefs.SetInt("vipCount", vipCount);
-			vipData = Instantiate(vipObj, vipObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+			vipData = Instantiate(vipObj, vipObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity);
 			vipData.name = "AdPopWindow";
 			vipData.transform.SetParent(Camera.main.transform);
 			iconManagerScript.SetIsPopup(true);

@@ -44,7 +44,7 @@ public class VIP_Icon : MonoBehaviour {
 		
 		//両方開いてないよ
 		//VIPをアクティブ化
-		vipData = Instantiate(vipObj, vipObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+		vipData = Instantiate(vipObj, vipObj.transform.position + new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity);
 		vipData.name = "AdPopWindow";
 		vipData.transform.SetParent(Camera.main.transform);
 		//ポップアップアクティブ化

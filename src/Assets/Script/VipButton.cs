@@ -60,7 +60,7 @@ public class VipButton : MonoBehaviour {
 			}
 			
 			//VIPプレハブを設置
-			GameObject vipMenuData = Instantiate(vipMenu) as GameObject;
+			GameObject vipMenuData = Instantiate(vipMenu);
 			vipMenuData.transform.SetParent(GameObject.Find("2DCanvas").transform, false);
 			
 			//音を鳴らす

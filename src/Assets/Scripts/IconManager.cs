@@ -125,11 +125,11 @@ public class IconManager : MonoBehaviour {
             soundManagerScript.PlaySE(SoundManager.SE.BUTTON_OK);
             if (pushMenu == ICON_TYPE.OPTION)
             {
-                nowWindowData = (GameObject)Instantiate(vipOptionObj, new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
+                nowWindowData = Instantiate(vipOptionObj, new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
             }
             else
             {
-                nowWindowData = (GameObject)Instantiate(createUiObj[(int)pushMenu], new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
+                nowWindowData = Instantiate(createUiObj[(int)pushMenu], new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
             }
 
             nowWindowData.transform.SetParent(Camera.main.transform);
@@ -151,7 +151,7 @@ public class IconManager : MonoBehaviour {
                             1);
                         moneyTextObj.GetComponent<RectTransform>().localPosition = baseMoneyPosition[1];
 
-                        GameObject shiireText = Instantiate(shiireTextObj) as GameObject;
+                        GameObject shiireText = Instantiate(shiireTextObj);
                         shiireText.name = "ShiireText";
                         shiireText.transform.SetParent(GameObject.Find("2DCanvas").transform,false);
                     }

@@ -50,7 +50,7 @@ public class LetterIcon : MonoBehaviour {
 			{
 				if(zukanManagerScript.IsGet(i) && !zukanDetailManagerSctipt.GetIsTapNewMark(i))
 				{
-					GameObject detailData = (GameObject)Instantiate(LetterDetailWindow);
+					GameObject detailData = Instantiate(LetterDetailWindow);
 					detailData.transform.name = "DetailWindowData";
 					detailData.GetComponent<ZukanDetailWindow>().SetLetterPosition(i);
 					iconManagerScript.SetIsPopup(true);

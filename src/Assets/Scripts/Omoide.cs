@@ -66,7 +66,7 @@ public class Omoide : MonoBehaviour {
 	void Update () {
         if (createCount > 1.0f)
         {
-            GameObject effect = (GameObject)Instantiate(kirakiraEffectObj, transform.position + new Vector3(Random.Range(-40f, 40f), Random.Range(-40f, 40f), 0), Quaternion.identity);
+            GameObject effect = Instantiate(kirakiraEffectObj, transform.position + new Vector3(Random.Range(-40f, 40f), Random.Range(-40f, 40f), 0), Quaternion.identity);
             createCount = 0;
         }
 
@@ -160,7 +160,7 @@ public class Omoide : MonoBehaviour {
             if (Vector3.Distance(goalPosition,nowPos) < 50)
             {
 
-                GameObject effect = (GameObject)Instantiate(effectObj, goalPosition + new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f), 0),
+                GameObject effect = Instantiate(effectObj, goalPosition + new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f), 0),
                                                 Quaternion.identity);
                 effect.GetComponent<Effect>().SetInit(GetComponent<SpriteRenderer>().sprite, new Vector3(0,0,0));
 

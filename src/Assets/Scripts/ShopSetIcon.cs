@@ -25,7 +25,7 @@ public class ShopSetIcon : MonoBehaviour
 
 		if (gameManagerScript.GetShopState(buttonType) == GameManager.SHOP_STATE.SOLD_OUT)
 		{
-			GameObject spawnPrefab = (GameObject)Instantiate(soldOutObj, this.transform.parent.transform.position, Quaternion.identity);
+			GameObject spawnPrefab = Instantiate(soldOutObj, this.transform.parent.transform.position, Quaternion.identity);
 			spawnPrefab.transform.SetParent(this.transform.parent.transform);
 		}
 
@@ -89,7 +89,7 @@ public class ShopSetIcon : MonoBehaviour
 				//　オブジェクトを消し、枠を作る。
 				gameManagerScript.SetShopState(buttonType, GameManager.SHOP_STATE.SOLD_OUT);
 
-				GameObject spawnPrefab = (GameObject)Instantiate(soldOutObj, this.transform.parent.transform.position, Quaternion.identity);
+				GameObject spawnPrefab = Instantiate(soldOutObj, this.transform.parent.transform.position, Quaternion.identity);
 				spawnPrefab.transform.SetParent(this.transform.parent.transform);
 				spawnPrefab.GetComponent<SoldOut>().SetIsMove();
 				

@@ -104,7 +104,7 @@ public class ZukanDetailManager : MonoBehaviour {
 	}
 
 	public void CreateTextGrp(int id) {
-		GameObject obj = Instantiate(ZukanTextObj) as GameObject;
+		GameObject obj = Instantiate(ZukanTextObj);
 		obj.transform.SetParent(GameObject.Find("2DCanvas").transform, false);
 		obj.name = "ZukanTextGrp";
 		obj.BroadcastMessage("SetInit", id, SendMessageOptions.DontRequireReceiver);
@@ -168,7 +168,7 @@ public class ZukanDetailManager : MonoBehaviour {
 	void CreateIconNewMark() {
 		if (IsShowMenuNew()) {
 			if (newMarkData == null) {
-				newMarkData = Instantiate(newMarkObj, new Vector3(279.0f + Camera.main.transform.position.x, -313.0f, 0.0f), Quaternion.identity) as GameObject;
+				newMarkData = Instantiate(newMarkObj, new Vector3(279.0f + Camera.main.transform.position.x, -313.0f, 0.0f), Quaternion.identity);
 				newMarkData.transform.SetParent(GameObject.Find("main_icon03").transform);
 			}
 		}

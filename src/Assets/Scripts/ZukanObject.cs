@@ -32,7 +32,7 @@ public class ZukanObject : MonoBehaviour {
 			if (zukanDetailManagerScript.GetObjType(myId) != ZukanDetailManager.OBJ_TYPE.GATYA)
 				if (zukanDetailManagerScript.GetIsCreateNewMark(myId) && !zukanDetailManagerScript.GetIsTapNewMark(myId)) {
 				//NEWマーク
-				newMarkData = Instantiate(newMark, transform.position + new Vector3(54.0f, 40.0f, 0.0f), Quaternion.identity) as GameObject;
+				newMarkData = Instantiate(newMark, transform.position + new Vector3(54.0f, 40.0f, 0.0f), Quaternion.identity);
 				newMarkData.transform.SetParent(transform);
 			}
 	}
@@ -66,7 +66,7 @@ public class ZukanObject : MonoBehaviour {
 		
 		pageManagerScript.SetIsDetailWindow(true);
 		
-		GameObject obj = Instantiate(createObj, new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(createObj, new Vector3(Camera.main.transform.position.x, 0.0f, 0.0f), Quaternion.identity);
 		obj.transform.SetParent(transform);
 		obj.name = "DetailWindowData";
 		obj.GetComponent<ZukanDetailWindow>().SetInit(myId);

@@ -33,7 +33,7 @@ public class GatyaAnim : MonoBehaviour {
 				createCount += Time.deltaTime;
 
 				if(ballData == null){
-					ballData = (GameObject)Instantiate(ballObj, new Vector3(131f + Camera.main.transform.position.x, -160f, 0f), Quaternion.identity);	
+					ballData = Instantiate(ballObj, new Vector3(131f + Camera.main.transform.position.x, -160f, 0f), Quaternion.identity);	
 					ballData.GetComponent<Ball>().SetInit(GameObject.Find("gacha_button01").GetComponent<GatyaButton>().GetGatyaId());
 				}
 

@@ -78,7 +78,7 @@ public class GatyaButton : MonoBehaviour {
 	}
 
 	public void GetGatya(){
-		GameObject _detailWindow = ((GameObject)Instantiate( getGatyaDetailWindowObj, new Vector3( Camera.main.transform.position.x, 0, 0 ), Quaternion.identity ));
+		GameObject _detailWindow = Instantiate( getGatyaDetailWindowObj, new Vector3( Camera.main.transform.position.x, 0, 0 ), Quaternion.identity );
 		
 		_detailWindow.GetComponent<GatyaDrawDetailWindow>().SetInit( getGatyId );
 

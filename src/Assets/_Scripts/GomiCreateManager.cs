@@ -26,7 +26,7 @@ public class GomiCreateManager : MonoBehaviour {
 	private void Exec(){
 		if(trashCreateMax > trashCreateCount){
 			if(Random.Range(0, 100) < 50){
-				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				GameObject trashObj = Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity);
 				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
 				trashObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
 				trashObj.name = "Trash";
@@ -39,7 +39,7 @@ public class GomiCreateManager : MonoBehaviour {
 	public void ExecFromLoad(){
 		if(trashCreateMax > trashCreateCount){
 			if(Random.Range(0, 100) < 50){
-				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				GameObject trashObj = Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity);
 				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
 				trashObj.GetComponent<Trash>().SetSprite(Random.Range(0, 4));
 				trashObj.name = "Trash";
@@ -91,7 +91,7 @@ public class GomiCreateManager : MonoBehaviour {
 
 			
 			for(int index = 0; index < trashCreateCount; index++){
-				GameObject trashObj = ((GameObject)Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity));
+				GameObject trashObj = Instantiate(createGomiObj, (gomiPointObj[Random.Range(0, gomiPointObj.Length)].transform.position + new Vector3(Random.Range(-20f, 20f), Random.Range(-20f, 20f), 0)), Quaternion.identity);
 				trashObj.transform.SetParent(GameObject.Find("SetColliderGrp").transform);
 				trashObj.name = "Trash";
 				

@@ -98,7 +98,7 @@ public class Goods : MonoBehaviour {
 			transform.localScale = newScale;
 
 			if(Vector3.Distance(goalPosition, newPosition) < 50f){
-				GameObject effect = ((GameObject)Instantiate(effectObj, goalPosition + new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f), 0f), Quaternion.identity));
+				GameObject effect = Instantiate(effectObj, goalPosition + new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f), 0f), Quaternion.identity);
 				effect.GetComponent<Effect>().SetInit(GetComponent<SpriteRenderer>().sprite, new Vector3(0.0f, 0.0f, 0.0f));
 				
 				Destroy(this.gameObject);

@@ -42,7 +42,7 @@ public class GoodsCreateManager : MonoBehaviour {
 
 				zukanDetailManagerScript.SetIsCreateNewMark(goodsInfo[i].goodsId);
 
-				GameObject child = Instantiate(goodsObj, createPosition, Quaternion.identity) as GameObject;
+				GameObject child = Instantiate(goodsObj, createPosition, Quaternion.identity);
 
 				child.GetComponent<Goods>().SetInit(goodsInfo[i].goodsId);
 

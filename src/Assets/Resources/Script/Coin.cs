@@ -67,7 +67,7 @@ public class Coin : MonoBehaviour {
 				}
 				
 				//エフェクトオブジェ
-				GameObject efc = (GameObject)Instantiate( effectObj, goalPosition + new Vector3( Random.Range( -10f, 10f ), Random.Range( -10f, 10f ), 0f ), Quaternion.identity );
+				GameObject efc = Instantiate( effectObj, goalPosition + new Vector3( Random.Range( -10f, 10f ), Random.Range( -10f, 10f ), 0f ), Quaternion.identity );
 				efc.GetComponent<Effect>().SetInit( this.GetComponent<SpriteRenderer>().sprite, transform.localScale );
 				if( isGatyaCoin == false ){
 					gameManagerScript.AddUnacquiredMoney( -oneCoinMoney );

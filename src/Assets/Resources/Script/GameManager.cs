@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour {
 				if (backKeyData != null) {
 					return;
 				}
-				backKeyData = (GameObject)Instantiate (backKeyObj);
+				backKeyData = Instantiate (backKeyObj);
 				backKeyData.name = "BackKeyPopWindow";
 				backKeyData.transform.SetParent (GameObject.Find ("2DCanvas").transform, false);
 				GameObject.Find ("IconManager").GetComponent<IconManager> ().SetIsBackKey (true);

@@ -37,7 +37,7 @@ public class VipTrophyButton : MonoBehaviour {
 	}
 
 	public void CreateTrophyButton() {
-		vipData = (GameObject)Instantiate(vipObj[(int)GameManager.trophyState - 1], vipObj[(int)GameManager.trophyState - 1].transform.position + new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
+		vipData = Instantiate(vipObj[(int)GameManager.trophyState - 1], vipObj[(int)GameManager.trophyState - 1].transform.position + new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
 		vipData.name = "AdPopWindow";
 		vipData.transform.SetParent(Camera.main.transform);
 		iconManagerScript.SetIsPopup(true);
@@ -48,7 +48,7 @@ public class VipTrophyButton : MonoBehaviour {
 	}
 
 	public void CreateTrophyButton2() {
-		vipData = (GameObject)Instantiate(vipObj2[(int)GameManager.trophyState - 1], vipObj2[(int)GameManager.trophyState - 1].transform.position + new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
+		vipData = Instantiate(vipObj2[(int)GameManager.trophyState - 1], vipObj2[(int)GameManager.trophyState - 1].transform.position + new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity);
 		vipData.name = "AdPopWindow";
 		vipData.transform.SetParent(Camera.main.transform);
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().PlaySE(SoundManager.SE.BUTTON_OK);
